@@ -1,0 +1,58 @@
+using UnityEngine;
+
+namespace cynotor
+{
+public enum IslandStageModeType
+{
+/// <summary>
+/// INVALID closes each enum as the sentinel for no valid value.
+/// </summary>
+NONE,
+TIMEATTACK,
+PUZZLE,
+INVALID,
+}
+
+public enum ISLAND_AREA
+{
+FIRE_FOREST,
+ICE_MOUNTAIN,
+LIGHT_TREE,
+INVALID,
+}
+
+public enum IslandStageElementType
+{
+FLAME,
+WATER,
+LIGHT,
+INVALID,
+}
+
+public enum ISLANDSTATE
+{
+/// <summary>
+/// NONE is -1 so that AREA_SELECT starts at 0.
+/// </summary>
+NONE = -1,
+AREA_SELECT,
+AREA_SELECT_CAMERA,
+STAGE_SELECT_FRAME,
+STAGE_SELECT_WATER,
+STAGE_SELECT_LIGHT,
+STAGE_SELECT_CAMERA,
+STAGE_CLEAR_EVENT_BEFORE,
+STAGE_CLEAR_EVENT_DRAWMAGIC,
+STAGE_CLEAR_EVENT_DRAWLINE,
+STAGE_CLEAR_EVENT,
+STAGE_CLEAR_EVENT_AFTER,
+AREA_CLEAR_DEMO_BEFORE,
+AREA_CLEAR_DEMO_MAGICLINE,
+AREA_CLEAR_DEMO,
+AREA_CLEAR_DEMO_AFTER,
+AREA_UNLOCK_DEMO_ICE,
+AREA_UNLOCK_DEMO,
+SCENE_MOVE_TITLE,
+ENDING,
+}
+}
