@@ -74,13 +74,6 @@ namespace cynotor
         {
             if (IMonoSingleton<GameManager>.instance == null) return;
 
-            // The NONE scene has no camera, so this instance removes itself.
-            if (GameManager.NowScene == GameManager.SCENE.NONE)
-            {
-                Destroy(gameObject);
-                return;
-            }
-
             if (GameManager.NowScene == GameManager.SCENE.INGAME)
             {
                 InitializePosition(mInGamePosition);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using MCollision;
 
 namespace cynotor
 {
@@ -871,8 +870,8 @@ namespace cynotor
 
             CreateLastAnswer ();
             StartLineAnimation ();
-            FairyManager.I.AllDeleteFairy ();
-            FairyManager.I.EnterFairy ( mLevelDragCount, 0.2f );
+            FairyManager.instance.AllDeleteFairy ();
+            FairyManager.instance.EnterFairy ( mLevelDragCount, 0.2f );
 
             for ( int i = 0; i < mCurrentPoint; i++ )
             {

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using MainController;
-using Sound;
 
 namespace cynotor {
     public class GameManager : IMonoSingleton<GameManager> {

@@ -168,8 +168,6 @@ namespace cynotor
 						}
 					}
 					break;
-				case ISLANDSTATE.STAGE_SELECT_INGAME:
-					break;
 				case ISLANDSTATE.STAGE_CLEAR_EVENT_BEFORE:
 					State_StageClearEvent_Before();
 					break;

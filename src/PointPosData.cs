@@ -40,7 +40,7 @@ namespace cynotor
 
         void Update()
         {
-            if (mStatePuzzle.State != eGAME_STATE.PLAY && mStatePuzzle.State != eGAME_STATE.RESULT_LAST_ANSWER) return;
+            if (mStatePuzzle.State != eGAME_STATE.WAIT && mStatePuzzle.State != eGAME_STATE.RESULT_LAST_ANSWER) return;
 
             if (InputManager.I.isTouchDown(false) && !mIsPush)
             {

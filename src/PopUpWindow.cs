@@ -450,7 +450,7 @@ namespace cynotor
                     return false;
                 }
                 // 待機中でなければ、ポーズしない
-                if (state.State != StatePuzzle.STATE.WAIT)
+                if (state.State != eGAME_STATE.WAIT)
                 {
                     return false;
                 }

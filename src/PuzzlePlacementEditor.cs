@@ -147,10 +147,10 @@ namespace cynotor
         /// </summary>
         private void CheckData()
         {
-            EditPuzzleManager.I.SetClear ( editPuzzlePrefab.GetComponent<PuzzlePlacementData> () );
+            EditPuzzleManager.instance.SetClear ( editPuzzlePrefab.GetComponent<PuzzlePlacementData> () );
             for ( int i = 0; i < CheckNum; i++ )
             {
-                if ( EditPuzzleManager.I.Shuffle ( mCheckDragCount ) )
+                if ( EditPuzzleManager.instance.Shuffle ( mCheckDragCount ) )
                 {
                     DebugLogManager.I.AddLog ( "CLEAR!!" );
                     return;
@@ -163,13 +163,13 @@ namespace cynotor
         private void CheckDataFix ()
         {
 
-            EditPuzzleManager.I.SetClear ( editPuzzlePrefab.GetComponent<PuzzlePlacementData> () );
+            EditPuzzleManager.instance.SetClear ( editPuzzlePrefab.GetComponent<PuzzlePlacementData> () );
             for ( int i = 0; i < CheckNum; i++ )
             {
                 // The fixed start layout is reapplied before every trial, because Shuffle with
                 // flag true swaps from whatever layout is already present.
-                EditPuzzleManager.I.SetPlacementData ( clearPuzzleData );
-                if ( EditPuzzleManager.I.Shuffle ( mCheckDragCount, true ) )
+                EditPuzzleManager.instance.SetPlacementData ( clearPuzzleData );
+                if ( EditPuzzleManager.instance.Shuffle ( mCheckDragCount, true ) )
                 {
                     DebugLogManager.I.AddLog ( "CLEAR!!" );
                     return;
@@ -187,7 +187,7 @@ namespace cynotor
             DebugLogManager.I.ClearMessage ();
 
             mPointCount = mTmpPointCount;
-            EditPuzzleManager.I.StartGame ( mPointCount, 100 );
+            EditPuzzleManager.instance.StartGame ( mPointCount, 100 );
         }
 
         /**
@@ -221,7 +221,7 @@ namespace cynotor
                 mFileNum = int.Parse ( editPuzzlePrefab.name.Substring(9,3));
             }
 
-            EditPuzzleManager.I.SetPlacementData ( editPuzzlePrefab.GetComponent<PuzzlePlacementData>() );
+            EditPuzzleManager.instance.SetPlacementData ( editPuzzlePrefab.GetComponent<PuzzlePlacementData>() );
         }
 
         /**
@@ -261,7 +261,7 @@ namespace cynotor
 
             go.name      = "Puzzle" + mPointCount.ToString ("00" ) + "_" + mFileNum.ToString ( "000" ) + endStr;
             PuzzlePlacementData data = go.GetComponent<PuzzlePlacementData> ();
-            data = EditPuzzleManager.I.GetPlacementData ( data );
+            data = EditPuzzleManager.instance.GetPlacementData ( data );
 
             if ( !mIsStart )
             {
@@ -320,7 +320,7 @@ namespace cynotor
 
             go.name      = "Puzzle" + mPointCount.ToString ("00" ) + "_bousei"  + endStr;
             PuzzlePlacementData data = go.GetComponent<PuzzlePlacementData> ();
-            data = EditPuzzleManager.I.GetPlacementData ( data );
+            data = EditPuzzleManager.instance.GetPlacementData ( data );
 
             if ( !mIsStart )
             {
@@ -357,7 +357,7 @@ namespace cynotor
             PuzzlePlacementData data = editPuzzlePrefab.GetComponent<PuzzlePlacementData> ();
             // PlaceList is cleared first, because GetPlacementData appends to it.
             data.PlaceList.Clear ();
-            data = EditPuzzleManager.I.GetPlacementData ( data );
+            data = EditPuzzleManager.instance.GetPlacementData ( data );
             
             StartCoroutine ( _SavingPrefab ( editPuzzlePrefab ) );
         }

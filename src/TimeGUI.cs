@@ -1,6 +1,4 @@
 using UnityEngine;
-using p05g;
-using p05g.endless;
 
 namespace cynotor
 {

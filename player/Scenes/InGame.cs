@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Player
+{
+	public static partial class Scenes
+	{
+		public static void InGame()
+		{
+		}
+	}
+}

@@ -1,0 +1,17 @@
+// Stand-in for the native share sheet plugin, written from the game's calls.
+using System;
+
+/// <summary>
+/// The OS's share sheet: prints the message it was given.
+/// </summary>
+public static class TwitterUtility
+{
+	// The last message shared, for the player.
+	public static string LastMessage { get; private set; }
+
+	public static void tweet(string message)
+	{
+		LastMessage = message;
+		Console.WriteLine("tweet: " + message);
+	}
+}

@@ -1,0 +1,58 @@
+// Stand-in for the Unity engine, written from the game's calls.
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Plays no animation: it keeps the last state played, the last trigger set and the bools, so
+    /// that they can be shown. No script reads them back except through GetBool.
+    /// </summary>
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+
+        public float speed { get; set; } = 1f;
+
+        /// <summary>The last state given to Play, or null.</summary>
+        public string state { get; private set; }
+
+        /// <summary>The last trigger given to SetTrigger, or null.</summary>
+        public string lastTrigger { get; private set; }
+
+        /// <summary>The bools set so far.</summary>
+        public IReadOnlyDictionary<string, bool> bools { get { return m_Bools; } }
+
+        public void Play(string stateName)
+        {
+            state = stateName;
+        }
+
+        public void SetTrigger(string name)
+        {
+            lastTrigger = name;
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            m_Bools[name] = value;
+        }
+
+        public bool GetBool(string name)
+        {
+            bool value;
+            return m_Bools.TryGetValue(name, out value) && value;
+        }
+
+        /// <summary>For the player's look, e.g. "state On, trigger Open, Wait=true"; "" when nothing was set.</summary>
+        public string Describe()
+        {
+            List<string> parts = new List<string>();
+            if (state != null) parts.Add("state " + state);
+            if (lastTrigger != null) parts.Add("trigger " + lastTrigger);
+            foreach (KeyValuePair<string, bool> b in m_Bools) parts.Add(b.Key + "=" + (b.Value ? "true" : "false"));
+            if (speed != 1f) parts.Add("speed " + speed.ToString("0.##", CultureInfo.InvariantCulture));
+            return string.Join(", ", parts);
+        }
+    }
+}
