@@ -1,3 +1,4 @@
+using cynotor;
 using UnityEngine;
 
 namespace Player
@@ -6,6 +7,22 @@ namespace Player
 	{
 		public static void InGame()
 		{
+			Managers();
+		}
+
+		public static GameObject PauseWindow(Transform stack, Dock dock)
+		{
+			return Make.UI("PauseWindow", stack);
+		}
+
+		public static GameObject ResultWindow(Transform stack, Dock dock)
+		{
+			return Make.UI("ResultWindow", stack);
+		}
+
+		public static GameObject RetryWindow(Transform stack, Dock dock)
+		{
+			return Make.UI("RetryWindow", stack);
 		}
 	}
 }
