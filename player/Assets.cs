@@ -63,12 +63,33 @@ namespace Player
 			return data;
 		}
 
+		// Waves that one swap clears: a square (slots 1 and 2), a star (slots 2 and 4), a hexagon (slots 3 and 4).
+		static PuzzleWaveData Square(int drags) { return Wave(drags, new[] { 0, 2, 1, 3 }, new[] { 0, 1, 2, 3 }); }
+		static PuzzleWaveData Star(int drags) { return Wave(drags, new[] { 0, 4, 2, 1, 3 }, new[] { 0, 2, 4, 1, 3 }); }
+		static PuzzleWaveData Hexagon(int drags) { return Wave(drags, new[] { 0, 1, 2, 4, 3, 5 }, new[] { 0, 1, 2, 3, 4, 5 }); }
+
+		static IslandStageDataSet Stage(string name, IslandStageElementType element, IslandStageModeType mode, float time, params PuzzleWaveData[] waves)
+		{
+			return new IslandStageDataSet { StageName = name, Mode = mode, Element = element, TimeLimit = time, WaveData = new List<PuzzleWaveData>(waves) };
+		}
+
+		// Three stages an area, in map order: the fire forest (water magic), the ice mountain (flame), the light tree.
+		// Stage 0 is also read by the endless modes.
 		static IslandStageDataList StageList()
 		{
+			const IslandStageElementType water = IslandStageElementType.WATER, flame = IslandStageElementType.FLAME, light = IslandStageElementType.LIGHT;
+			const IslandStageModeType puzzle = IslandStageModeType.PUZZLE, speed = IslandStageModeType.TIMEATTACK;
 			var list = ScriptableObject.CreateInstance<IslandStageDataList>();
 			list.IslandStageDataTable = new[] {
-				new IslandStageDataSet { StageName = "Ember Path", Mode = IslandStageModeType.PUZZLE, Element = IslandStageElementType.FLAME, TimeLimit = 60f,
-					WaveData = new List<PuzzleWaveData> { Wave(2, new[] { 1, 0, 2, 3 }, new[] { 0, 1, 2, 3 }) } },
+				Stage("Smoke Trail", water, puzzle, 60f, Square(2)),
+				Stage("Ash Grove", water, speed, 30f, Square(2), Star(2)),
+				Stage("Burning Heart", water, puzzle, 60f, Square(2), Star(2), Hexagon(2)),
+				Stage("Frozen Foot", flame, speed, 30f, Square(2)),
+				Stage("Snow Pass", flame, puzzle, 60f, Star(2), Square(2)),
+				Stage("Glacier Peak", flame, speed, 40f, Square(2), Star(2), Hexagon(2)),
+				Stage("Root Gate", light, puzzle, 60f, Hexagon(2)),
+				Stage("Bright Bough", light, speed, 30f, Star(2), Hexagon(2)),
+				Stage("Crown of Light", light, puzzle, 60f, Square(2), Star(2), Hexagon(2)),
 			};
 			return list;
 		}

@@ -64,9 +64,18 @@ namespace Player
 						Input.ReleaseTouch(0);
 						Engine.Frames(3);
 						break;
+					case "flick":
+						Vector2 f0 = w.Length == 5 ? Point(w[1], w[2]) : ScreenPoint(w[1]);
+						Vector2 f1 = w.Length == 5 ? Point(w[3], w[4]) : ScreenPoint(w[2]);
+						for (int i = 0; i <= 3; i++) { Input.SetTouch(0, Vector3.Lerp(f0, f1, i / 3f)); Engine.Frame(); }
+						Input.ReleaseTouch(0);
+						Engine.Frames(3);
+						break;
 					case "click":
 						Button button = Find(w[1]).GetComponent<Button>();
 						if (button == null || !button.enabled || !button.interactable) throw new ArgumentException(w[1] + " is not a button that can be clicked");
+						GameObject cover = Cover(button.gameObject);
+						if (cover != null) throw new ArgumentException(w[1] + " is behind " + cover.name);
 						button.onClick.Invoke();
 						Engine.Frame();
 						break;
@@ -108,6 +117,14 @@ namespace Player
 			{
 				Out.WriteLine("cannot " + line.Trim() + ": " + e.Message);
 			}
+		}
+
+		// The input filter (a GraphicCast, drawn later) that takes the click meant for a UI object, or null.
+		static GameObject Cover(GameObject go)
+		{
+			Vector3 p = go.transform.position;
+			return Shown().SkipWhile(g => g != go).Skip(1).FirstOrDefault(g => g.GetComponent<cynotor.GraphicCast>() is cynotor.GraphicCast f && f.enabled
+				&& g.transform is RectTransform r && Mathf.Abs(p.x - r.position.x) <= r.sizeDelta.x / 2f && Mathf.Abs(p.y - r.position.y) <= r.sizeDelta.y / 2f);
 		}
 
 		static Vector2 Point(string x, string y)
@@ -155,6 +172,7 @@ namespace Player
 				string what = Describe(go);
 				if (what.Length == 0) continue;
 				Vector2 s = ScreenPoint(go);
+				if (s.x < 0f || s.x > Screen.width || s.y < 0f || s.y > Screen.height) continue;    // off the screen (parked out of sight)
 				sb.AppendLine(GameObject.PathOf(go) + " (" + F(s.x) + "," + F(s.y) + ")" + what);
 			}
 			var sounds = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<AudioSource>())
@@ -180,9 +198,12 @@ namespace Player
 				else if (c is SpriteRenderer sr && sr.enabled && sr.sprite != null) parts.Add("sprite " + sr.sprite.name + Alpha(sr.color));
 				else if (c is Image im && im.enabled && im.sprite != null) parts.Add("image " + im.sprite.name + Alpha(im.color));
 				else if (c is Button bt && bt.enabled && bt.interactable) parts.Add("button");
+				else if (c is cynotor.GraphicCast gc && gc.enabled) parts.Add("input filter");
 				else if (c is Collider2D col && col.enabled) parts.Add("tappable");
 				else if (c is Animator an && an.Describe().Length > 0) parts.Add("anim " + an.Describe());
-				else if (c is MeshFilter mf && mf.sharedMesh != null && mf.sharedMesh.vertices.Length > 0 && Camera.main != null)
+				else if (c is cynotor.PuzzlePlacementData pd) parts.Add("places " + string.Join(" ", pd.PlaceList));
+				else if (c is MeshFilter mf && mf.sharedMesh != null && mf.sharedMesh.vertices.Length > 0 && Camera.main != null
+					&& (go.GetComponent<MeshRenderer>() == null || go.GetComponent<MeshRenderer>().enabled))
 					parts.Add("line " + string.Join(" ", mf.sharedMesh.vertices.Where((v, i) => i % 2 == 0)
 						.Select(v => { Vector3 s = Camera.main.WorldToScreenPoint(go.transform.TransformPoint(v)); return F(s.x) + "," + F(s.y); })));
 			}

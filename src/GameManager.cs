@@ -259,7 +259,7 @@ namespace cynotor {
                     next_scene = mSceneOpening;
 
                     //カメラの移動処理
-                    Destroy(CameraManagar.instance);
+                    Destroy(CameraManagar.instance.gameObject);
 
                     // Stop then play restarts the opening BGM from the start.
                     Sound.Controller.Stop(BGMList.OpeningDemoBGM);

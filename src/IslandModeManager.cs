@@ -302,7 +302,7 @@ namespace cynotor
 				}
 
 				//前提条件に達してなかった場合
-				if (element == IslandStageElementType.WATER && SaveData.IsAreaCleared(IslandStageElementType.WATER) == false)
+				if (element == IslandStageElementType.FLAME && SaveData.IsAreaCleared(IslandStageElementType.WATER) == false)
 				{
 					//ピン非表示
 					PinManager[i].DrawPinArray(false);

@@ -22,7 +22,7 @@ namespace Player
 		};
 
 		// The managers that live on across scenes; a scene entered later holds copies that remove themselves.
-		public static GameManager Managers(IslandModeManager island = null)
+		public static GameManager Managers(IslandModeManager island = null, bool camera = true)
 		{
 			GameObject gm = Make.Obj("GameManager");
 			GameManager manager = Make.Add<GameManager>(gm, new {
@@ -42,6 +42,7 @@ namespace Player
 
 			Make.Add<RankingManager>(Make.Obj("RankingManager"));
 
+			if (!camera) return manager;
 			GameObject cam = Make.Obj("Main Camera", null, 0f, 0f, -10f);
 			cam.tag = "MainCamera";
 			cam.AddComponent<Camera>();

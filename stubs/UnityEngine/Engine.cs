@@ -44,7 +44,11 @@ namespace UnityEngine
 		// Clears every object and the engine's state; tests start from here.
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+			foreach (GameObject go in objects.ToArray())
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); asyncLoads.Clear(); errors.Clear();
 			pendingScene = null; building = 0;
 			Application.loadedLevelName = "";
@@ -200,7 +204,10 @@ namespace UnityEngine
 			if (obj is GameObject go)
 			{
 				foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-				foreach (Component c in go.components.ToList()) if (!(c is Transform)) DestroyComponent(c);
+				// Every script's OnDestroy runs while all the object's components are still there, as in the engine.
+				List<Component> parts = go.components.Where(c => !(c is Transform)).ToList();
+				foreach (Component c in parts) if (c is MonoBehaviour mb && mb.awoken) Call(mb, "OnDestroy");
+				foreach (Component c in parts) DestroyComponent(c, false);
 				go.transform.Detach();
 				go.transform.destroyed = true;
 				go.destroyed = true;
@@ -211,9 +218,9 @@ namespace UnityEngine
 			else obj.destroyed = true;
 		}
 
-		static void DestroyComponent(Component c)
+		static void DestroyComponent(Component c, bool message = true)
 		{
-			if (c is MonoBehaviour mb && mb.awoken) Call(mb, "OnDestroy");
+			if (message && c is MonoBehaviour mb && mb.awoken) Call(mb, "OnDestroy");
 			c.destroyed = true;
 			c.go.components.Remove(c);
 			if (c is MonoBehaviour m2) StopCoroutines(m2);
@@ -298,7 +305,8 @@ namespace UnityEngine
 					if (engineLevel && (t == typeof(Component) || t == typeof(MonoBehaviour))) continue;
 					if (!engineType && !engineLevel && !Serialized(f)) continue;
 					if (f.IsInitOnly) continue;
-					f.SetValue(dst, CopyValue(f.GetValue(src), map));
+					object v = CopyValue(f.GetValue(src), map);
+					if (v != Skip) f.SetValue(dst, v);
 				}
 			}
 		}
@@ -318,23 +326,26 @@ namespace UnityEngine
 			if (v is Array a)
 			{
 				var copy = Array.CreateInstance(t.GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map), i);
+				for (int i = 0; i < a.Length; i++) { object e = CopyValue(a.GetValue(i), map); copy.SetValue(e == Skip ? null : e, i); }
 				return copy;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				var list = (IList)Activator.CreateInstance(t);
-				foreach (object item in (IList)v) list.Add(CopyValue(item, map));
+				foreach (object item in (IList)v) { object e = CopyValue(item, map); list.Add(e == Skip ? null : e); }
 				return list;
 			}
+			if (v is AnimationCurve || v is Gradient) return v;
 			if (t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(Engine).Assembly)
 			{
 				object copy = Activator.CreateInstance(t, true);
 				CopyFields(v, copy, map);
 				return copy;
 			}
-			return v;
+			return Skip;    // not serialized: the copy keeps what its constructor made
 		}
+
+		static readonly object Skip = new object();
 
 		// ---- coroutines ----
 
