@@ -14,7 +14,7 @@ namespace Player
 			Make.Set(Managers(), new { mDefaultMode = GameManager.NowMode });
 
 			Make.Add<submit.PopupWindow>(Make.Obj("ReviewPopup"));
-			InGameParts.Book();
+			Transform gui = InGameParts.Book();
 			InGameParts.Puzzle();
 			InGameParts.Fairies();
 			InGameParts.Answer();
@@ -26,7 +26,7 @@ namespace Player
 			// Over the window's filters: undo and the last answer's back button work while the result waits.
 			GameObject inGameDock = Make.UI("InGameDock", canvas.transform, 320f, 480f, 640f, 960f);
 			Make.Set(dock, new { mDockTitle = Make.UI("TitleDock", dock.transform), mDockInGame = inGameDock, mDockIsland = Make.UI("IslandDock", dock.transform) });
-			InGameParts.Docks(inGameDock, popUp);
+			InGameParts.Docks(inGameDock, popUp, gui);
 		}
 
 		// Pause: resume, redo the page, or leave for the title (the stage select in island mode).
@@ -88,8 +88,6 @@ namespace Player
 	// The pieces of the InGame scene.
 	static class InGameParts
 	{
-		static readonly Vector3 Parked = new Vector3(0f, 20f, 0f);
-
 		static Gradient Fade(float from, float to, Color color)
 		{
 			var g = new Gradient();
@@ -134,8 +132,8 @@ namespace Player
 			return Make.Prefab(go);
 		}
 
-		// StatePuzzle with the book, the crystal ball, the level table and the texts over the book.
-		public static void Book()
+		// StatePuzzle with the book, the crystal ball, the level table and the texts over the book (its GUI).
+		public static Transform Book()
 		{
 			GameObject root = Make.Obj("StatePuzzle");
 			GameObject bg = Make.Obj("BG", root.transform);
@@ -195,6 +193,7 @@ namespace Player
 				DeathColor = new Color(0.3f, 0.3f, 0.3f), TutorialTime = 2f,
 				mTutorialAnimation = hint, mIslandTutorialAnimation = islandHint, mTimeGUI = time, mLifeGUI = life,
 			});
+			return gui.transform;
 		}
 
 		// PuzzleManager: the points that are dragged, the slots they sit in, the ring line, the clear effects.
@@ -310,7 +309,7 @@ namespace Player
 		}
 
 		// The docks over the book: page count, pause, undo, the effects, and the last answer's back button.
-		public static void Docks(GameObject inGameDock, PopUpWindow popUp)
+		public static void Docks(GameObject inGameDock, PopUpWindow popUp, Transform gui)
 		{
 			Transform t = inGameDock.transform;
 			GameObject speed = Make.UI("SpeedDock", t, 320f, 480f, 640f, 960f);
@@ -325,7 +324,6 @@ namespace Player
 			Make.Text("LastQuestionTitle", last.transform, 320f, 880f, "LAST ANSWER");
 			Make.Button("BackButton", last.transform, 550f, 60f, () => popUp.ResumeWindow(last));
 
-			Transform gui = GameObject.Find("StatePuzzle").transform.Find("GUI");
 			Make.Add<InGameDock>(inGameDock, new {
 				mDockEndlessTimeattack = speed, mDockEndlessPuzzle = thinking,
 				mStartFX = Effect("StartFX", t, "fx_start", "START", 1.5f), mClearFX = Effect("ClearFX", t, "fx_clear", "CLEAR", 1f),

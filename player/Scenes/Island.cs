@@ -134,7 +134,7 @@ namespace Player
 				mNameFlameArea = "Ice Mountain", mNameWaterArea = "Fire Forest", mNameLightArea = "Light Tree",
 			});
 			Make.Button("GoButton", window.transform, 220f, 330f, settings.AcceptStage, dock.TransitionToGame);
-			Make.Button("CancelButton", window.transform, 420f, 330f, () => Object.FindObjectOfType<PopUpWindow>().SetDepopByCancel());
+			Make.Button("CancelButton", window.transform, 420f, 330f, popUpWindow.SetDepopByCancel);
 			return window;
 		}
 	}
