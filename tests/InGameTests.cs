@@ -246,6 +246,28 @@ namespace Tests
 			Assert.Contains("CrystalBall (70,890): sprite crystal_ball, anim state " + crystal, look);
 		}
 
+		// Each page of a level is shuffled into a shape not seen yet at that level (the last level repeats).
+		[Fact]
+		public void EveryLevelHasNewShapesForAllItsPages()
+		{
+			Play.Boot("InGame");
+			Play.Do("wait 0.1");
+			PuzzleManager puzzle = PuzzleManager.instance;
+			LevelData[] table = Object.FindObjectOfType<StatePuzzle>().Data.LevelDataTable;
+			for (int level = 1; level < table.Length; level++)
+				for (int run = 0; run < 50; run++)
+				{
+					puzzle.SetLevel(level);
+					puzzle.CleanSaveMagicPoint();
+					for (int page = 0; page < table[level].NextLevel; page++)
+					{
+						puzzle.NextStage(table[level].PointNum, table[level].DragNum);
+						Assert.False(puzzle.IsNextStage());
+					}
+				}
+			Assert.Empty(Engine.errors);
+		}
+
 		[Fact]
 		public void ThinkingAllowsThePagesMovesAndAClearWithTheLastMoveCounts()
 		{

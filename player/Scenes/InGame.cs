@@ -178,9 +178,10 @@ namespace Player
 				mXScaleCurve = Make.Curve(0f, 1f, 0.5f, 1.3f, 1f, 1f), mYScaleCurve = Make.Curve(0f, 1f, 0.5f, 1.3f, 1f, 1f),
 			});
 
-			// The level table: points on the ring, moves a page allows, pages before the next level.
+			// The level table: points on the ring, moves a page allows, pages before the next level. A level's pages
+			// take different shapes, and two swaps on five points make only one.
 			GameObject levels = Make.Obj("Levels", root.transform);
-			int[,] table = { { 4, 2, 1 }, { 5, 2, 2 }, { 6, 2, 2 }, { 7, 3, 2 }, { 8, 3, 3 }, { 9, 4, 3 }, { 10, 4, 3 } };
+			int[,] table = { { 4, 2, 1 }, { 5, 2, 1 }, { 6, 2, 2 }, { 7, 3, 2 }, { 8, 3, 3 }, { 9, 4, 3 }, { 10, 4, 3 } };
 			var data = new LevelData[table.GetLength(0)];
 			for (int i = 0; i < data.Length; i++)
 				data[i] = Make.Add<LevelData>(Make.Obj("Level" + i, levels.transform), new { PointNum = table[i, 0], DragNum = table[i, 1], NextLevel = table[i, 2] });
