@@ -12,9 +12,12 @@ namespace Tests
 	// Starts the game through the player with its own PlayerPrefs file and fresh static state.
 	public static class Play
 	{
+		static readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName());
+
 		public static void Boot(string scene)
 		{
-			PlayerPrefs.Open(Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName()));
+			File.Delete(prefs);
+			PlayerPrefs.Open(prefs);
 			ResetStatics();
 			Game.Boot(scene);
 		}

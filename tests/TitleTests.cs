@@ -97,6 +97,7 @@ namespace Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("submit_launch_key_count"));
 			Play.Do("wait 1", "quit");
 			Assert.Contains("submit_launch_key_count\t2", File.ReadAllText(file));
+			File.Delete(file);
 		}
 
 		// ---- J05, the title side ----
@@ -151,6 +152,7 @@ namespace Tests
 			Assert.Contains("SEButton (420,520): button, image se_off", look);
 			Assert.Contains("BGMButton (420,600): button, image bgm_on", look);
 			Assert.Empty(Engine.errors);
+			File.Delete(file);
 		}
 
 		[Fact]
