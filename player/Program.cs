@@ -49,27 +49,14 @@ namespace Player
 				{
 					case "tap":
 						Vector2 p = w.Length == 3 ? Point(w[1], w[2]) : ScreenPoint(w[1]);
-						Input.SetTouch(0, p);
-						Engine.Frames(4);
-						Input.ReleaseTouch(0);
-						Engine.Frames(3);
+						Stroke(p, p, 4, 0, 0);
 						break;
 					case "drag":
+					case "flick":
 						Vector2 a = w.Length == 5 ? Point(w[1], w[2]) : ScreenPoint(w[1]);
 						Vector2 b = w.Length == 5 ? Point(w[3], w[4]) : ScreenPoint(w[2]);
-						Input.SetTouch(0, a);
-						Engine.Frames(3);
-						for (int i = 1; i <= 12; i++) { Input.SetTouch(0, Vector3.Lerp(a, b, i / 12f)); Engine.Frame(); }
-						Engine.Frames(4);
-						Input.ReleaseTouch(0);
-						Engine.Frames(3);
-						break;
-					case "flick":
-						Vector2 f0 = w.Length == 5 ? Point(w[1], w[2]) : ScreenPoint(w[1]);
-						Vector2 f1 = w.Length == 5 ? Point(w[3], w[4]) : ScreenPoint(w[2]);
-						for (int i = 0; i <= 3; i++) { Input.SetTouch(0, Vector3.Lerp(f0, f1, i / 3f)); Engine.Frame(); }
-						Input.ReleaseTouch(0);
-						Engine.Frames(3);
+						// A drag holds still at both ends; a flick lets go while moving.
+						if (w[0] == "drag") Stroke(a, b, 3, 12, 4); else Stroke(a, b, 1, 3, 0);
 						break;
 					case "click":
 						Button button = Find(w[1]).GetComponent<Button>();
@@ -125,6 +112,17 @@ namespace Player
 			Vector3 p = go.transform.position;
 			return Shown().SkipWhile(g => g != go).Skip(1).FirstOrDefault(g => g.GetComponent<cynotor.GraphicCast>() is cynotor.GraphicCast f && f.enabled
 				&& g.transform is RectTransform r && Mathf.Abs(p.x - r.position.x) <= r.sizeDelta.x / 2f && Mathf.Abs(p.y - r.position.y) <= r.sizeDelta.y / 2f);
+		}
+
+		// Finger 0 down on a for some frames, moved onto b in steps, held there, then lifted.
+		static void Stroke(Vector2 a, Vector2 b, int still, int steps, int hold)
+		{
+			Input.SetTouch(0, a);
+			Engine.Frames(still);
+			for (int i = 1; i <= steps; i++) { Input.SetTouch(0, Vector3.Lerp(a, b, (float)i / steps)); Engine.Frame(); }
+			Engine.Frames(hold);
+			Input.ReleaseTouch(0);
+			Engine.Frames(3);
 		}
 
 		static Vector2 Point(string x, string y)

@@ -42,12 +42,17 @@ namespace Player
 
 			Make.Add<RankingManager>(Make.Obj("RankingManager"));
 
-			if (!camera) return manager;
-			GameObject cam = Make.Obj("Main Camera", null, 0f, 0f, -10f);
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
-			cam.AddComponent<CameraManagar>();
+			if (camera) MainCamera(-10f).AddComponent<CameraManagar>();
 			return manager;
+		}
+
+		// The camera tagged MainCamera, looking at the z = 0 plane from z.
+		static GameObject MainCamera(float z)
+		{
+			GameObject cam = Make.Obj("Main Camera", null, 0f, 0f, z);
+			cam.tag = "MainCamera";
+			Make.Add<Camera>(cam, new { fieldOfView = 51.3f });
+			return cam;
 		}
 
 		// A group of cues, each a SoundPlayer with a silent clip; names with "loop" or "_lp" loop.

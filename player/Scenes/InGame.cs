@@ -107,11 +107,9 @@ namespace Player
 		}
 
 		// A closed line through points, drawn as a mesh; each line has its own material.
-		static GameObject Line(string name)
+		public static GameObject Line(string name)
 		{
 			GameObject go = Make.Obj(name);
-			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>();
 			var material = new Material(name);
 			material.SetFloat("_Alpha", 1f);
 			material.SetFloat("_Timer", 0f);

@@ -101,8 +101,6 @@ namespace Player
 		static MeshStraightLineRender Line(string name, Transform parent, string material)
 		{
 			GameObject go = Make.Obj(name, parent, 0f, 0f, -0.05f);
-			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>();
 			MeshStraightLineRender line = Make.Add<MeshStraightLineRender>(go, new {
 				Positions = new Vector3[0], RenderMaterial = new Material(material), LineWidth = 0.04f,
 			});

@@ -7,9 +7,7 @@ namespace Player
 		// The first scene: the two logos, then the fade into the title.
 		public static void Logo()
 		{
-			GameObject cam = Make.Obj("Main Camera", null, 0f, 0f, -10f);
-			cam.tag = "MainCamera";
-			Make.Add<Camera>(cam, new { fieldOfView = 51.3f });
+			MainCamera(-10f);
 			GameObject logo = Make.Obj("Logo");
 			logo.AddComponent<SpriteRenderer>();
 			Make.Add<submit.LogoManager>(logo, new {

@@ -13,10 +13,7 @@ namespace Player
 			// For a direct start; entered from the title these are copies that remove themselves.
 			Managers(camera: false);
 
-			GameObject cam = Make.Obj("Main Camera", null, 0f, 0f, -30f);
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
-			cam.AddComponent<DemoCameraFix>();
+			MainCamera(-30f).AddComponent<DemoCameraFix>();
 
 			GameObject islands = Make.Obj("Islands");
 			string[] elements = { "Flame", "Water", "Light" };

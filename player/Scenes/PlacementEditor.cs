@@ -13,9 +13,7 @@ namespace Player
 			// Save New counts the files of Size{n}/ under the working folder, which must exist.
 			for (int n = 4; n <= 12; n++) Directory.CreateDirectory("Assets/cynotor/Prefabs/PuzzlePlacement/Size" + n);
 
-			GameObject cam = Make.Obj("Main Camera", null, 0f, 0f, -10f);
-			cam.tag = "MainCamera";
-			Make.Add<Camera>(cam, new { fieldOfView = 51.3f });
+			MainCamera(-10f);
 			Make.Add<InputManager>(Make.Obj("InputManager"));
 			Make.Obj("DebugLogManager").AddComponent<DebugLogManager>();
 
@@ -40,12 +38,8 @@ namespace Player
 			slot.AddComponent<CircleCollider2D>();
 			slot.AddComponent<EditPointPosData>();
 
-			GameObject line = Make.Obj("Line");
-			Make.Add<MeshStraightLineRender>(line, new { Positions = new Vector3[0], RenderMaterial = new Material("magic_line"), LineWidth = 0.02f });
-			line.AddComponent<LineMaterialControl>();
-
 			Make.Add<EditPuzzleManager>(Make.Obj("EditPuzzleManager"), new {
-				MagicCirclePointPrefab = Make.Prefab(point), PointPosPrefab = Make.Prefab(slot), LinePrefab = Make.Prefab(line),
+				MagicCirclePointPrefab = Make.Prefab(point), PointPosPrefab = Make.Prefab(slot), LinePrefab = InGameParts.Line("Line"),
 				Radius = 2f, StartPointNum = 6, MagicCirclePointRate = 0.5f,
 			});
 

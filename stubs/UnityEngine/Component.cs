@@ -54,6 +54,7 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal bool done;
+		internal float wait;    // seconds left of a WaitForSeconds
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction

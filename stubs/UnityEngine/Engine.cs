@@ -124,8 +124,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static bool Send(MonoBehaviour mb, string name) { return Call(mb, name); }
-
 		static void Report(MonoBehaviour mb, string name, Exception e)
 		{
 			errors.Add(e);
@@ -179,16 +177,16 @@ namespace UnityEngine
 		{
 			for (int i = 0; i < destroyQueue.Count; i++)
 				destroyQueue[i] = new KeyValuePair<Object, float>(destroyQueue[i].Key, destroyQueue[i].Value - Time.deltaTime);
-			FlushDestroys(0f);
+			FlushDestroys();
 			foreach (AsyncOperation op in asyncLoads.ToList()) op.Step();
 			asyncLoads.RemoveAll(op => op.isDone);
 			if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadScene(s); }
 		}
 
-		static void FlushDestroys(float limit)
+		static void FlushDestroys()
 		{
-			var due = destroyQueue.Where(d => d.Value <= limit).Select(d => d.Key).ToList();
-			destroyQueue.RemoveAll(d => d.Value <= limit);
+			var due = destroyQueue.Where(d => d.Value <= 0f).Select(d => d.Key).ToList();
+			destroyQueue.RemoveAll(d => d.Value <= 0f);
 			foreach (Object o in due) DestroyNow(o);
 		}
 
@@ -251,7 +249,7 @@ namespace UnityEngine
 			int before = objects.Count;
 			Build(builder);
 			AwakeAll(objects.Skip(before));
-			FlushDestroys(0f);
+			FlushDestroys();
 			return true;
 		}
 
@@ -322,7 +320,7 @@ namespace UnityEngine
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
 			Type t = v.GetType();
-			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
+			if (v is string || t.IsValueType) return v;
 			if (v is Array a)
 			{
 				var copy = Array.CreateInstance(t.GetElementType(), a.Length);
@@ -363,10 +361,8 @@ namespace UnityEngine
 		{
 			try { co.done = !co.routine.MoveNext(); }
 			catch (Exception e) { co.done = true; Report(co.owner, "coroutine", e); }
-			if (!co.done && co.routine.Current is WaitForSeconds w) waits[co] = w.seconds;
+			if (!co.done && co.routine.Current is WaitForSeconds w) co.wait = w.seconds;
 		}
-
-		static readonly Dictionary<Coroutine, float> waits = new Dictionary<Coroutine, float>();
 
 		static void StepCoroutines(bool endOfFrame)
 		{
@@ -377,11 +373,11 @@ namespace UnityEngine
 				bool resume;
 				if (current is WaitForEndOfFrame) resume = endOfFrame;
 				else if (endOfFrame) resume = false;
-				else if (current is WaitForSeconds) resume = (waits[co] -= Time.deltaTime) <= 0f;
+				else if (current is WaitForSeconds) resume = (co.wait -= Time.deltaTime) <= 0f;
 				else if (current is AsyncOperation op) resume = op.isDone;
 				else if (current is Coroutine inner) resume = inner.done;
 				else resume = true;
-				if (resume) { waits.Remove(co); Advance(co); }
+				if (resume) Advance(co);
 			}
 			coroutines.RemoveAll(c => c.done);
 		}

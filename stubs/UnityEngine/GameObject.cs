@@ -118,7 +118,7 @@ namespace UnityEngine
 		{
 			bool received = false;
 			foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
-				if (!mb.destroyed) received |= Engine.Send(mb, methodName);
+				if (!mb.destroyed) received |= Engine.Call(mb, methodName);
 			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 

@@ -31,7 +31,7 @@ namespace UnityEngine
                     m_Instance = object.ReferenceEquals(m_SharedMaterial, null)
                         ? new Material("Default-Material")
                         : new Material(m_SharedMaterial);
-                    m_Instance.name = (object.ReferenceEquals(m_SharedMaterial, null) ? "Default-Material" : m_SharedMaterial.name) + " (Instance)";
+                    m_Instance.name += " (Instance)";
                     m_SharedMaterial = m_Instance;
                 }
                 return m_Instance;
