@@ -39,6 +39,14 @@ public class DebugLogManager : MonoBehaviour
 	/// <param name="message">追加メッセージ</param>
 	public void AddMessage( DebugNoticeType type, string message )
 	{
+		switch ( type )
+		{
+			case DebugNoticeType.Log:		AddLog( message );		break;
+			case DebugNoticeType.Notice:	AddNotice( message );	break;
+			case DebugNoticeType.Warning:	AddWarning( message );	break;
+			case DebugNoticeType.Error:	AddError( message );	break;
+			default:						AddException( message );	break;
+		}
 	}
 
 	/// <summary>
@@ -47,6 +55,7 @@ public class DebugLogManager : MonoBehaviour
 	/// <param name="message"></param>
 	public void AddLog( string message )
 	{
+		UnityEngine.Debug.Log( message );
 	}
 
 	/// <summary>
@@ -55,6 +64,7 @@ public class DebugLogManager : MonoBehaviour
 	/// <param name="message"></param>
 	public void AddNotice( string message )
 	{
+		UnityEngine.Debug.Log( message );
 	}
 
 	/// <summary>
@@ -63,6 +73,7 @@ public class DebugLogManager : MonoBehaviour
 	/// <param name="message"></param>
 	public void AddWarning( string message )
 	{
+		UnityEngine.Debug.LogWarning( message );
 	}
 
 	/// <summary>
@@ -71,6 +82,7 @@ public class DebugLogManager : MonoBehaviour
 	/// <param name="message"></param>
 	public void AddError( string message )
 	{
+		UnityEngine.Debug.LogError( message );
 	}
 
 	/// <summary>
@@ -79,6 +91,7 @@ public class DebugLogManager : MonoBehaviour
 	/// <param name="message"></param>
 	public void AddException( string message )
 	{
+		UnityEngine.Debug.LogError( message );
 	}
 
 	/// <summary>

@@ -531,8 +531,8 @@ namespace cynotor
                 ChangePoint ( (int)saveData[i].x, (int)saveData[i].y );
             }
 
-            // On a match, the swap sequence that produced it is logged and the points are snapped
-            // to their slots. On failure the shuffled data stays as it is, without any snapping.
+            // On a match, the swap sequence that produced it is logged. Either way the points are
+            // snapped to their slots, so the board shows the shuffled data.
             if ( IsIslandClear ( ) )
             {
                 DebugLogManager.I.ClearMessage ();
@@ -545,6 +545,7 @@ namespace cynotor
                 return true;
             }
 
+            AdjustPosition ();
             return false;
         }
 
@@ -556,11 +557,11 @@ namespace cynotor
         private bool IsIslandClear ()
         {
             int start = mPosDataArray[0].Point.ID;
-            // A count mismatch is only logged and the checks still run, so a PlaceList shorter
-            // than mCurrentPoint will throw on indexing.
+            // A count mismatch is logged and ends the check.
             if ( mCurrentPoint != mClearData.PlaceList.Count )
             {
                 DebugLogManager.I.AddError ( "正解と頂点数が違います" );        
+                return false;
             }
 
             bool isClear = false;

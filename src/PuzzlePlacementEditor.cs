@@ -343,6 +343,7 @@ namespace cynotor
         private IEnumerator _NewPrefab ( GameObject go )
         {
             yield return new WaitForSeconds(0.5f);
+            UnityEditor.PrefabUtility.CreatePrefab ( rootPath + "Size" + mPointCount + "/" + go.name + ".prefab", go );
         }
         
         
@@ -365,6 +366,7 @@ namespace cynotor
         private IEnumerator _SavingPrefab ( GameObject go )
         {
             yield return new WaitForSeconds(1.5f);
+            UnityEditor.PrefabUtility.CreatePrefab ( rootPath + "Size" + mPointCount + "/" + go.name + ".prefab", go );
         }
         
     }

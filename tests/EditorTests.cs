@@ -58,26 +58,27 @@ namespace Tests
 		}
 
 		// Start saves are numbered after the start files of the folder; End saves take the last start
-		// number, and a name already in the folder gets a suffix. Nothing is written.
+		// number. Each is written, with its .meta, after a moment.
 		[Fact]
-		public void SaveNewAddsAPlacementNamedAfterTheFilesOfItsSize()
+		public void SaveNewWritesAPlacementNamedAfterTheFilesOfItsSize()
 		{
-			foreach (string f in new[] { "Puzzle06_001S.prefab", "Puzzle06_001S.prefab.meta", "Puzzle06_002E.prefab", "Puzzle06_002E.prefab.meta" })
-				File.WriteAllText(Size6 + f, "");
-			string look = Play.Do("drag Slot(Clone)#2 Slot(Clone)#3", "gui Save New", "look");
-			Assert.Contains("Puzzle06_002S (320,480): places 0 2 1 3 4 5", look);
-			look = Play.Do("drag Slot(Clone)#5 Slot(Clone)#6", "gui Start", "gui Save New", "look");
-			Assert.Contains("toggle Start off", look);
-			Assert.Contains("Puzzle06_002E_1 (320,480): places 0 2 1 3 5 4", look);
-			Assert.Equal(4, Directory.GetFiles(Size6).Length);
+			string log = Play.Do("drag Slot(Clone)#2 Slot(Clone)#3", "gui Save New", "wait 1", "gui Save New", "wait 1");
+			Assert.Contains("Create:Puzzle06_001S", log);
+			Assert.Contains("Create:Puzzle06_002S", log);
+			Play.Do("drag Slot(Clone)#5 Slot(Clone)#6", "gui Start", "gui Save New", "wait 1");
+			Assert.Equal(new[] { "Puzzle06_001S.prefab", "Puzzle06_001S.prefab.meta", "Puzzle06_002E.prefab", "Puzzle06_002E.prefab.meta", "Puzzle06_002S.prefab", "Puzzle06_002S.prefab.meta" },
+				Directory.GetFiles(Size6).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
+			Assert.Contains("PlaceList: 0 2 1 3 4 5", File.ReadAllText(Size6 + "Puzzle06_002S.prefab"));
+			Assert.Contains("PlaceList: 0 2 1 3 5 4", File.ReadAllText(Size6 + "Puzzle06_002E.prefab"));
 			Assert.Empty(Engine.errors);
 		}
 
 		[Fact]
-		public void SaveCurrentRefillsTheEditedPlacement()
+		public void SaveCurrentRewritesTheEditedPlacement()
 		{
-			string look = Play.Do("drag Slot(Clone)#4 Slot(Clone)#5", "gui Save Current", "look");
-			Assert.Contains("Puzzle06_000S (320,480): places 0 1 2 4 3 5", look);
+			Play.Do("drag Slot(Clone)#4 Slot(Clone)#5", "gui Save Current", "wait 2");
+			Assert.Equal("Puzzle06_000S", File.ReadLines(Size6 + "Puzzle06_000S.prefab").First());
+			Assert.Contains("PlaceList: 0 1 2 4 3 5", File.ReadAllText(Size6 + "Puzzle06_000S.prefab"));
 			Assert.Empty(Engine.errors);
 		}
 
@@ -89,23 +90,41 @@ namespace Tests
 		}
 
 		// check tries the slider's number of moves from the solved circle and shows the first board
-		// that matches the edited placement.
+		// that matches the edited placement, with its moves.
 		[Fact]
 		public void CheckFindsTheEditedPlacementFromTheSolvedCircle()
 		{
-			Assert.Equal(new[] { 0, 2, 1, 3, 4, 5 }, Board(Play.Do("drag Slot(Clone)#5 Slot(Clone)#6", "wait 0.5", "gui check", "look")));
+			string look = Play.Do("drag Slot(Clone)#5 Slot(Clone)#6", "wait 0.5", "gui check", "look");
+			Assert.Contains("Change:1.2\nCLEAR!!", look.Replace("\r", ""));
+			Assert.Equal(new[] { 0, 2, 1, 3, 4, 5 }, Board(look));
 			Assert.Empty(Engine.errors);
 		}
 
 		// checkFix tries from the fixed placement, two moves from the edited one: with one move it finds
-		// nothing and leaves the fixed board; with two it shows a board that matches, read either way round.
+		// nothing and the board shows the data, so a drag swaps just its two points; with two it shows a
+		// board that matches, read either way round.
 		[Fact]
 		public void CheckFixFindsTheEditedPlacementFromTheFixedOneOnlyWithEnoughMoves()
 		{
-			Assert.Equal(new[] { 0, 1, 2, 4, 3, 5 }, Board(Play.Do("gui checkFix", "look")));
-			int[] board = Board(Play.Do("gui slider 2 2", "gui checkFix", "look"));
+			string look = Play.Do("gui checkFix", "look");
+			Assert.Contains("NOTHING!!", look);
+			int[] swapped = Board(look).Select(s => s < 2 ? 1 - s : s).ToArray();
+			Assert.Equal(swapped, Board(Play.Do("drag Slot(Clone)#1 Slot(Clone)#2", "wait 0.5", "look")));
+			look = Play.Do("gui slider 2 2", "gui checkFix", "look");
+			Assert.Contains("CLEAR!!", look);
+			int[] board = Board(look);
 			int[] edited = { 0, 2, 1, 3, 4, 5 };
 			Assert.Contains(new[] { 1, -1 }, d => Enumerable.Range(0, 6).Any(s => edited.Select((slot, i) => board[(s + d * i + 12) % 6] == slot).All(b => b)));
+			Assert.Empty(Engine.errors);
+		}
+
+		// A board of another size than the placement is refused by the check, which finds nothing.
+		[Fact]
+		public void CheckOfAnotherSizeLogsItsErrorAndFindsNothing()
+		{
+			string log = Play.Do("gui slider 1 8", "gui New Create Puzzle", "wait 0.5", "gui check");
+			Assert.Contains("正解と頂点数が違います", log);
+			Assert.Contains("NOTHING!!", log);
 			Assert.Empty(Engine.errors);
 		}
 	}

@@ -22,13 +22,16 @@ namespace Tests
 			Game.Boot(scene);
 		}
 
-		// Plays commands and returns what they printed.
+		// Plays commands and returns what they printed, the engine's log included.
 		public static string Do(params string[] commands)
 		{
 			var sw = new StringWriter();
+			TextWriter log = System.Console.Error;
 			Game.Out = sw;
+			System.Console.SetError(sw);
 			foreach (string c in commands) Game.Command(c);
 			Game.Out = System.Console.Out;
+			System.Console.SetError(log);
 			return sw.ToString();
 		}
 

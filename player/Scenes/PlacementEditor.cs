@@ -7,7 +7,7 @@ namespace Player
 	public static partial class Scenes
 	{
 		// The puzzle placement editor: a circle of points dragged as in the game, and the IMGUI that
-		// saves, reloads and checks placements. Placements are scene objects; nothing is written.
+		// saves, reloads and checks placements. Saves are written under Assets/cynotor/Prefabs/PuzzlePlacement/.
 		public static void PlacementEditor()
 		{
 			// Save New counts the files of Size{n}/ under the working folder, which must exist.
