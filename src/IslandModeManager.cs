@@ -264,6 +264,7 @@ namespace cynotor
 						SetIslandState(ISLANDSTATE.NONE);
 						//カメラをタイトル時点に移動
 						IslandCamera.MoveTitle(false);
+						CameraManagar.instance.SetDefaultPosition();
 
 					}
 					break;

@@ -210,6 +210,7 @@ namespace Tests
 			Assert.Equal(Scenes.TitleName, Application.loadedLevelName);
 			Assert.Equal(GameManager.MODE.NONE, GameManager.NowMode);
 			Assert.Contains("Canvas/Dock/TitleDock/IslandButton (320,360): button", title);
+			Assert.Contains("\nTitleBook (320,380)", title);                       // seen from the title's camera
 			Assert.DoesNotContain("Ending", title);
 			Assert.Equal(1, PlayerPrefs.GetInt(PrefKeys.ProgressAllClear, 0));
 			Assert.Equal(7, PlayerPrefs.GetInt(PrefKeys.ProgressAreaClear, 0));

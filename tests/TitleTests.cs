@@ -189,7 +189,9 @@ namespace Tests
 				PlayerPrefs.SetString("cynotor_RankingNamePuzzle0", "Di");
 				PlayerPrefs.SetInt("cynotor_RankingScorePuzzle0", 6);
 			});
-			string look = Play.Do("wait 0.5", "click RankingButton", "wait 0.5", "look RankingWindow");
+			// Back from the island map the mode is NONE; the button opens the speed mode's table.
+			Play.Do("wait 0.5", "click IslandButton", "wait 2", "click IslandBackButton", "wait 3");
+			string look = Play.Do("click RankingButton", "wait 0.5", "look RankingWindow");
 			Assert.Contains("ModeName (320,760): text \"TimeAttack Mode\"", look);
 			Assert.Contains("RankTitle1 (150,640): image rank_archmage", look);
 			Assert.Contains("RankName1 (320,640): text \"Ann\"", look);

@@ -37,7 +37,9 @@ namespace Player
 			Make.Image("TitleLogo", title.transform, 320f, 760f, "title_logo", 480f, 200f);
 			Make.Button("EndlessButton", title.transform, 320f, 440f, popUp.SetEndlessTypeSelectWindow);
 			Make.Button("IslandButton", title.transform, 320f, 360f, dock.ModeChangeToIsland);
-			Make.Button("RankingButton", title.transform, 320f, 280f, popUp.SetRankingWindow, ranking.InitializeValue);
+			// The ranking opens on the speed mode's table.
+			Make.Button("RankingButton", title.transform, 320f, 280f, () => IMonoSingleton<GameManager>.instance.ModeChangeEndlessTimeattack(),
+				popUp.SetRankingWindow, ranking.InitializeValue);
 			Make.Button("OptionButton", title.transform, 320f, 200f, popUp.SetOptionWindow, option.InitializeOption);
 			Make.Button("HelpButton", title.transform, 130f, 90f, popUp.SetHelpWindow);
 			Make.Button("CreditButton", title.transform, 320f, 90f, popUp.SetCreditWindow);
