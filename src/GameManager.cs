@@ -1,6 +1,5 @@
 using UnityEngine;
 
-
 namespace cynotor {
     public class GameManager : IMonoSingleton<GameManager> {
         public enum MODE {

@@ -117,7 +117,7 @@ namespace cynotor
                 }
             }
 
-            // Dragging only follows the touch during PLAY and RESULT_LAST_ANSWER. Rotation and
+            // Dragging only follows the touch during WAIT and RESULT_LAST_ANSWER. Rotation and
             // moves above still run in every state.
             if (mStatePuzzle.State != eGAME_STATE.WAIT && mStatePuzzle.State != eGAME_STATE.RESULT_LAST_ANSWER) return;
 

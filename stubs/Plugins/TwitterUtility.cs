@@ -6,12 +6,8 @@ using System;
 /// </summary>
 public static class TwitterUtility
 {
-	// The last message shared, for the player.
-	public static string LastMessage { get; private set; }
-
 	public static void tweet(string message)
 	{
-		LastMessage = message;
 		Console.WriteLine("tweet: " + message);
 	}
 }

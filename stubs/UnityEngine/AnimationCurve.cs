@@ -7,14 +7,10 @@ namespace UnityEngine
     {
         private readonly Keyframe[] m_Keys;
 
-        public AnimationCurve() : this(new Keyframe[0]) { }
-
         public AnimationCurve(params Keyframe[] keys)
         {
             m_Keys = keys == null ? new Keyframe[0] : keys.OrderBy(k => k.time).ToArray();
         }
-
-        public Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } }
 
         // Cubic Hermite between neighbouring keys; before the first key and after the last
         // the curve holds exactly that key's value. An empty curve is 0.

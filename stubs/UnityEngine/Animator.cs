@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Plays no animation: it keeps the last state played, the last trigger set and the bools, so
-    /// that they can be shown. No script reads them back except through GetBool.
+    /// that they can be shown.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -19,9 +19,6 @@ namespace UnityEngine
 
         /// <summary>The last trigger given to SetTrigger, or null.</summary>
         public string lastTrigger { get; private set; }
-
-        /// <summary>The bools set so far.</summary>
-        public IReadOnlyDictionary<string, bool> bools { get { return m_Bools; } }
 
         public void Play(string stateName)
         {
@@ -36,12 +33,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             m_Bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            bool value;
-            return m_Bools.TryGetValue(name, out value) && value;
         }
 
         /// <summary>For the player's look, e.g. "state On, trigger Open, Wait=true"; "" when nothing was set.</summary>

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool isPlaying { get { return true; } }
 
 		// The load takes place at the end of the frame.
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
@@ -22,11 +21,8 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; set; } = 1f / 60f;
-		public static float time { get; private set; }
-		public static int frameCount { get; private set; }
 
-		internal static void Advance() { time += deltaTime; frameCount++; }
-		internal static void Reset() { time = 0f; frameCount = 0; deltaTime = 1f / 60f; }
+		internal static void Reset() { deltaTime = 1f / 60f; }
 	}
 
 	public static class Screen
@@ -97,7 +93,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { Values[key] = value; }
 

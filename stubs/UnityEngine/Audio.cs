@@ -10,7 +10,6 @@ namespace UnityEngine
         }
 
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
 
         /// <summary>Length in seconds.</summary>
@@ -21,7 +20,6 @@ namespace UnityEngine
             AudioClip clip = new AudioClip();
             clip.name = name;
             clip.samples = lengthSamples < 0 ? 0 : lengthSamples;
-            clip.channels = channels;
             clip.frequency = frequency;
             return clip;
         }
@@ -46,14 +44,7 @@ namespace UnityEngine
         /// <summary>True between Pause and UnPause / Play / Stop.</summary>
         public bool isPaused { get; private set; }
 
-        /// <summary>Play position in seconds (0 to the clip length).</summary>
-        public float time
-        {
-            get { return m_Time; }
-            set { m_Time = ClampToClip(value); }
-        }
-
-        /// <summary>Play position in samples: time * clip frequency.</summary>
+        /// <summary>Play position in samples: seconds * clip frequency.</summary>
         public int timeSamples
         {
             get
@@ -72,8 +63,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Starts playing from the current position (0 after Stop, or wherever time / timeSamples
-        /// were set, or where Pause left it). While already playing, restarts from the start.
+        /// Starts playing from the current position (0 after Stop, or wherever timeSamples
+        /// was set, or where Pause left it). While already playing, restarts from the start.
         /// Without a clip nothing plays.
         /// </summary>
         public void Play()

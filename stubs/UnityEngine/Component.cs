@@ -14,12 +14,10 @@ namespace UnityEngine
 		public override string name { get { return go.name; } set { go.name = value; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public bool CompareTag(string t) { return go.tag == t; }
 
 		public Renderer renderer { get { return go.renderer; } }
 		public Collider2D collider2D { get { return go.collider2D; } }
@@ -33,7 +31,6 @@ namespace UnityEngine
 	{
 		bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isActiveAndEnabled { get { return m_Enabled && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -43,8 +40,6 @@ namespace UnityEngine
 		internal bool looked;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

@@ -115,7 +115,7 @@ namespace UnityEngine
 		}
 
 		// Calls a message method by name, private ones and those of base classes included.
-		public static bool Call(MonoBehaviour mb, string name, params object[] args)
+		internal static bool Call(MonoBehaviour mb, string name, params object[] args)
 		{
 			MethodInfo m = Find(mb.GetType(), name, args.Length);
 			if (m == null) return false;
@@ -168,7 +168,6 @@ namespace UnityEngine
 				if (mb.started && mb.onGUI != null && Live(mb)) Run(mb, mb.onGUI, "OnGUI");
 			StepCoroutines(true);
 			EndOfFrame();
-			Time.Advance();
 		}
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }

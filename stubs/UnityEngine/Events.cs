@@ -12,22 +12,9 @@ namespace UnityEngine.Events
     {
         private readonly List<System.Delegate> m_Listeners = new List<System.Delegate>();
 
-        public void RemoveAllListeners()
-        {
-            m_Listeners.Clear();
-        }
-
-        /// <summary>Number of listeners added in code (the scene builder's wiring included).</summary>
-        public int listenerCount { get { return m_Listeners.Count; } }
-
         protected void AddDelegate(System.Delegate d)
         {
             if (d != null) m_Listeners.Add(d);
-        }
-
-        protected void RemoveDelegate(System.Delegate d)
-        {
-            if (d != null) m_Listeners.Remove(d);
         }
 
         /// <summary>A copy, so listeners may add or remove listeners while being called.</summary>
@@ -44,11 +31,6 @@ namespace UnityEngine.Events
             AddDelegate(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveDelegate(call);
-        }
-
         public void Invoke()
         {
             foreach (System.Delegate d in Snapshot()) ((UnityAction)d)();
@@ -60,11 +42,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             AddDelegate(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveDelegate(call);
         }
 
         public void Invoke(T0 arg0)

@@ -25,9 +25,6 @@ namespace UnityEngine
         /// </summary>
         public static IReadOnlyList<string> Drawn { get { return s_Drawn; } }
 
-        /// <summary>Labels pressed but not drawn yet.</summary>
-        public static IReadOnlyCollection<string> PendingPresses { get { return s_PendingPresses; } }
-
         /// <summary>The next GUI.Button(label) returns true, the next GUI.Toggle(label) flips.</summary>
         public static void Press(string label)
         {

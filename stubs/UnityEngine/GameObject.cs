@@ -16,8 +16,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -26,13 +24,7 @@ namespace UnityEngine
 			Engine.Register(this);
 		}
 
-		public GameObject(string name, params Type[] types) : this(name)
-		{
-			foreach (Type t in types) AddComponent(t);
-		}
-
 		public Transform transform { get { return m_Transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_Active; } }
 
 		public bool activeInHierarchy
@@ -122,8 +114,6 @@ namespace UnityEngine
 			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in Engine.LiveObjects())
@@ -141,7 +131,5 @@ namespace UnityEngine
 		{
 			return Engine.LiveObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
 		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 }

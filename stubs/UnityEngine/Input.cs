@@ -33,7 +33,6 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch(int index) { return current[index]; }
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static bool GetMouseButton(int button) { return button == 0 && mouseNow; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseNow && !mouseBefore; }

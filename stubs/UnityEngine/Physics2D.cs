@@ -17,8 +17,6 @@ namespace UnityEngine
 		internal virtual Vector2 Closest(Vector2 p) { return Center; }
 
 		internal virtual float Reach { get { return 0f; } }
-
-		public bool OverlapPoint(Vector2 point) { return Contains(point); }
 	}
 
 	public class CircleCollider2D : Collider2D

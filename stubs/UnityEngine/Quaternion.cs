@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine, written from the game's calls.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -99,7 +98,6 @@ namespace UnityEngine
                                    MakePositive((float)(ey * Mathf.Rad2Deg)),
                                    MakePositive((float)(ez * Mathf.Rad2Deg)));
             }
-            set { this = Euler(value); }
         }
 
         // Into 0..360, leaving tiny negatives alone (as Unity does) so that 0 does not become 359.99.
@@ -180,11 +178,6 @@ namespace UnityEngine
             float mag = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             if (mag < 1e-6f) return identity;
             return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 }

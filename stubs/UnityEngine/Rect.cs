@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine, written from the game's calls.
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -22,7 +21,6 @@ namespace UnityEngine
         public float yMin { get { return y; } }
         public float xMax { get { return x + width; } }
         public float yMax { get { return y + height; } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
 
         // Min edges inside, max edges outside, as in Unity.
         public bool Contains(Vector2 point)
@@ -33,11 +31,6 @@ namespace UnityEngine
         public bool Contains(Vector3 point)
         {
             return Contains(new Vector2(point.x, point.y));
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
         }
     }
 }

@@ -112,8 +112,6 @@ namespace UnityEngine
             set { m_Triangles = value == null ? new int[0] : (int[])value.Clone(); }
         }
 
-        public int vertexCount { get { return m_Vertices.Length; } }
-
         public void Clear()
         {
             m_Vertices = new Vector3[0];
@@ -180,21 +178,9 @@ namespace UnityEngine
             m_Colors[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            float f;
-            return m_Floats.TryGetValue(name, out f) ? f : 0f;
-        }
-
         public void SetFloat(string name, float value)
         {
             m_Floats[name] = value;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            Texture t;
-            return m_Textures.TryGetValue(name, out t) ? t : null;
         }
 
         public void SetTexture(string name, Texture value)
@@ -233,22 +219,13 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
             m_Pixels = new Color[System.Math.Max(0, width) * System.Math.Max(0, height)];
         }
-
-        public TextureFormat format { get; private set; }
 
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= width || y >= height) return;
             m_Pixels[y * width + x] = color;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height) return new Color(0f, 0f, 0f, 0f);
-            return m_Pixels[y * width + x];
         }
 
         public void Apply()
@@ -258,16 +235,10 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public enum DepthTextureMode
     {
-        None = 0,
         Depth = 1,
     }
 

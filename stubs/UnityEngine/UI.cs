@@ -82,11 +82,7 @@ namespace UnityEngine.UI
         public enum CharacterValidation
         {
             None,
-            Integer,
-            Decimal,
             Alphanumeric,
-            Name,
-            EmailAddress,
         }
 
         private string m_Text = "";
@@ -102,11 +98,8 @@ namespace UnityEngine.UI
 
         public CharacterValidation characterValidation { get; set; } = CharacterValidation.None;
 
-        public bool isFocused { get; private set; }
-
         public void DeactivateInputField()
         {
-            isFocused = false;
         }
 
         /// <summary>
@@ -116,7 +109,6 @@ namespace UnityEngine.UI
         /// </summary>
         public void Type(string s)
         {
-            isFocused = true;
             StringBuilder typed = new StringBuilder();
             foreach (char ch in s ?? "")
             {
@@ -124,43 +116,18 @@ namespace UnityEngine.UI
                 if (c != '\0') typed.Append(c);
             }
             m_Text = typed.ToString();
-            isFocused = false;
             if (onEndEdit != null) onEndEdit.Invoke(m_Text);
         }
 
         // Unity's rules for a character typed at the end of text; '\0' rejects it.
         private char Validate(string text, char ch)
         {
-            int pos = text.Length;
-            char last = pos > 0 ? text[pos - 1] : '\0';
             switch (characterValidation)
             {
                 case CharacterValidation.None:
                     return ch == '\n' || ch == '\r' ? '\0' : ch;
-                case CharacterValidation.Integer:
-                case CharacterValidation.Decimal:
-                    if (ch >= '0' && ch <= '9') return ch;
-                    if (ch == '-' && pos == 0) return ch;
-                    if (ch == '.' && characterValidation == CharacterValidation.Decimal && text.IndexOf('.') < 0) return ch;
-                    return '\0';
                 case CharacterValidation.Alphanumeric:
                     if ((ch >= 'A' && ch <= 'Z') || (ch >= 'a' && ch <= 'z') || (ch >= '0' && ch <= '9')) return ch;
-                    return '\0';
-                case CharacterValidation.Name:
-                    if (char.IsLetter(ch))
-                    {
-                        if (char.IsLower(ch) && (pos == 0 || last == ' ')) return char.ToUpper(ch);
-                        if (char.IsUpper(ch) && pos > 0 && last != ' ' && last != '\'') return char.ToLower(ch);
-                        return ch;
-                    }
-                    if (ch == '\'' && text.IndexOf('\'') < 0 && last != ' ' && last != '\'') return ch;
-                    if (ch == ' ' && last != ' ' && last != '\'') return ch;
-                    return '\0';
-                case CharacterValidation.EmailAddress:
-                    if ((ch >= 'A' && ch <= 'Z') || (ch >= 'a' && ch <= 'z') || (ch >= '0' && ch <= '9')) return ch;
-                    if (ch == '@' && text.IndexOf('@') < 0) return ch;
-                    if ("!#$%&'*+-/=?^_`{|}~".IndexOf(ch) >= 0) return ch;
-                    if (ch == '.' && last != '.') return ch;
                     return '\0';
                 default:
                     return ch;
