@@ -63,7 +63,11 @@ namespace Player
 						if (button == null || !button.enabled || !button.interactable) throw new ArgumentException(w[1] + " is not a button that can be clicked");
 						GameObject cover = Cover(button.gameObject);
 						if (cover != null) throw new ArgumentException(w[1] + " is behind " + cover.name);
+						// As on a device, the game sees the finger on the button; the click comes as it lets go.
+						Input.SetTouch(0, ScreenPoint(button.gameObject));
+						Engine.Frame();
 						button.onClick.Invoke();
+						Input.ReleaseTouch(0);
 						Engine.Frame();
 						break;
 					case "type":

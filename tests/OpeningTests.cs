@@ -30,6 +30,7 @@ namespace Tests
 
 			Play.Boot(Scenes.TitleName);
 			Assert.Contains(Title, Play.Do("click OptionButton", "wait 25", "look"));
+			Assert.Contains(Title, Play.Do("click OptionCloseButton", "wait 19", "look"));    // the finger on the button restarts the wait
 
 			Play.Boot(Scenes.TitleName);
 			Assert.Contains(Title, Play.Do("click IslandButton", "wait 25", "look"));
