@@ -28,7 +28,7 @@ namespace Tests
 			return Play.Do("wait 2", "look");
 		}
 
-		// ---- issue 5: jobs ----
+		// ---- jobs ----
 
 		[Fact]
 		public void PauseStopsPlayTheTimerAndTheMusicResumeGoesOnAndTitleLeaves()
@@ -109,7 +109,7 @@ namespace Tests
 			Assert.Empty(Engine.errors);
 		}
 
-		// ---- issue 5: rules ----
+		// ---- rules ----
 
 		// Launches as the logo counts them.
 		static void Launches(int n)
@@ -131,7 +131,8 @@ namespace Tests
 			Launches(2);
 			submit.PopupWindow review = Review();
 			review.DisplayPopupWindowHighScore();
-			Assert.False(PopupUtility.IsOpen, Play.Do("wait 1.2"));    // two launches are not enough
+			Play.Do("wait 1.2");
+			Assert.False(PopupUtility.IsOpen);    // two launches are not enough
 
 			Launches(1);
 			review = Review();

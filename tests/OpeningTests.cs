@@ -1,4 +1,3 @@
-using System.Linq;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -81,7 +80,7 @@ namespace Tests
 				Assert.Contains(Title, Play.Do("click SkipButton", "wait 1.5", "look"));
 			}
 			Assert.Equal(before, Play.Do("look"));
-			Assert.Single(Object.FindObjectsOfType<Camera>().Where(c => c.enabled && c.tag == "MainCamera"));
+			Assert.Single(Object.FindObjectsOfType<Camera>(), c => c.enabled && c.tag == "MainCamera");
 			Assert.Contains("Canvas/PopUpWindow/OptionWindow", Play.Do("click OptionButton", "wait 1", "look"));
 			Assert.Empty(Engine.errors);
 		}

@@ -16,7 +16,6 @@ namespace Tests
 
 		public static void Boot(string scene)
 		{
-			File.Delete(prefs);
 			PlayerPrefs.Open(prefs);
 			ResetStatics();
 			Game.Boot(scene);

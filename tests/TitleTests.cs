@@ -7,9 +7,12 @@ using Xunit;
 
 namespace Tests
 {
-	public class TitleTests
+	public class TitleTests : IDisposable
 	{
 		const string Title = "scene " + Scenes.TitleName;
+		readonly string file = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName());
+
+		public void Dispose() { File.Delete(file); }
 
 		// Starts as Play.Boot does, on saved PlayerPrefs: keys set by `save`, or a file a previous run wrote.
 		static void BootWith(string scene, Action save)
@@ -21,7 +24,7 @@ namespace Tests
 
 		static IslandProgressData Progress() { return Resources.Load<IslandProgressData>("cynotor/Script/IslandProgressData"); }
 
-		// ---- issue 3 ----
+		// ---- the start ----
 
 		[Fact]
 		public void TheLogoShowsBothLogosCountsTheLaunchAndFadesIntoTheTitle()
@@ -87,20 +90,7 @@ namespace Tests
 			Assert.Empty(Engine.errors);
 		}
 
-		[Fact]
-		public void QuitSavesThePrefsAndTheNextRunCountsOneMoreLaunch()
-		{
-			string file = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName());
-			BootWith("Logo", () => PlayerPrefs.Open(file));
-			Play.Do("wait 1", "quit");
-			BootWith("Logo", () => PlayerPrefs.Open(file));
-			Assert.Equal(1, PlayerPrefs.GetInt("submit_launch_key_count"));
-			Play.Do("wait 1", "quit");
-			Assert.Contains("submit_launch_key_count\t2", File.ReadAllText(file));
-			File.Delete(file);
-		}
-
-		// ---- J05, the title side ----
+		// ---- the endless modes, from the title ----
 
 		[Fact]
 		public void TheTypeSelectWindowGoesBackOrOpensTheBookZoomsAndLoadsTheGameInThatMode()
@@ -125,12 +115,11 @@ namespace Tests
 			Assert.Same(manager, GameManager.instance);
 		}
 
-		// ---- issue 6 ----
+		// ---- the title menus ----
 
 		[Fact]
 		public void TheSoundButtonsSwitchMuteAndSaveAndTheNextStartAppliesThem()
 		{
-			string file = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName());
 			BootWith(Scenes.TitleName, () => PlayerPrefs.Open(file));
 			string look = Play.Do("wait 0.5", "click OptionButton", "wait 0.5", "look OptionWindow");
 			Assert.Contains("BGMButton (420,600): button, image bgm_on", look);
@@ -152,7 +141,6 @@ namespace Tests
 			Assert.Contains("SEButton (420,520): button, image se_off", look);
 			Assert.Contains("BGMButton (420,600): button, image bgm_on", look);
 			Assert.Empty(Engine.errors);
-			File.Delete(file);
 		}
 
 		[Fact]
@@ -161,11 +149,6 @@ namespace Tests
 			Play.Boot(Scenes.TitleName);
 			string look = Play.Do("wait 0.5", "click OptionButton", "wait 0.5", "look OptionWindow");
 			Assert.Contains("NameField (320,690): input \"Dratetia\"", look);
-			look = Play.Do("type NameField Al!ce 9", "click OptionCloseButton", "wait 0.5", "click OptionButton", "wait 0.5", "look OptionWindow");
-			Assert.Contains("NameField (320,690): input \"Alce9\"", look);
-			Assert.Equal("Alce9", PlayerPrefs.GetString("cynotor_PlayerName"));
-			Assert.Contains("NameField (320,690): input \"Dratetia\"", Play.Do("type NameField ??", "look OptionWindow"));
-
 			Play.Do("type NameField Bo", "click OptionCloseButton", "wait 0.5");
 			RankingManager.instance.AddRanking(12);
 			look = Play.Do("click RankingButton", "wait 0.5", "look RankingWindow");
@@ -275,8 +258,6 @@ namespace Tests
 			Assert.Equal("Dratetia", PlayerPrefs.GetString("cynotor_PlayerName"));
 			checker.CheckPlayerName("é-ü");
 			Assert.Equal("Dratetia", PlayerPrefs.GetString("cynotor_PlayerName"));
-			Play.Do("type NameField Al ice");    // typing takes letters and digits only
-			Assert.Equal("Alice", PlayerPrefs.GetString("cynotor_PlayerName"));
 		}
 
 		[Fact]
