@@ -112,15 +112,15 @@ namespace UnityEngine.UI
             StringBuilder typed = new StringBuilder();
             foreach (char ch in s ?? "")
             {
-                char c = Validate(typed.ToString(), ch);
+                char c = Validate(ch);
                 if (c != '\0') typed.Append(c);
             }
             m_Text = typed.ToString();
             if (onEndEdit != null) onEndEdit.Invoke(m_Text);
         }
 
-        // Unity's rules for a character typed at the end of text; '\0' rejects it.
-        private char Validate(string text, char ch)
+        // Unity's rules for a typed character; '\0' rejects it.
+        private char Validate(char ch)
         {
             switch (characterValidation)
             {
