@@ -165,7 +165,8 @@ namespace cynotor {
             {
                 EditPointPosData point = other.GetComponent<EditPointPosData>();
                 point.Point.EndLightAnimation();
-                mChangePoint = NOT_CHANGE;
+                if (mChangePoint == point.Point.PosID)
+                    mChangePoint = NOT_CHANGE;
             }
         }
 

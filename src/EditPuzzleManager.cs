@@ -199,11 +199,9 @@ namespace cynotor
             // so that the drawn polygon closes.
             for ( int i = 0; i < mCurrentPoint + 1; i++ )
             {
-                mLine.SetPosition ( i, mPointArray[i].transform.position, true ); 
+                mLine.SetPosition ( i, mPointArray[i % mCurrentPoint].transform.position, true ); 
 
-                // At i == mCurrentPoint the index reads one element past the live points, so
-                // mCurrentPoint must stay below MAX_POINT; that position is then overwritten by
-                // point 0.
+                // At i == mCurrentPoint the index wraps round to point 0, which closes the line.
                 if ( i == mCurrentPoint )
                 {
                     mLine.SetPosition ( i, mPointArray[0].transform.position, true );
@@ -267,7 +265,7 @@ namespace cynotor
 
             for ( int i = 0; i < mCurrentPoint + 1; i++ )
             {
-                mLine.SetPosition ( i, mPointArray[i].transform.position, false );
+                mLine.SetPosition ( i, mPointArray[i % mCurrentPoint].transform.position, false );
 
                 // This condition is true only on the last pass, which closes the loop back to
                 // point 0.
@@ -847,7 +845,7 @@ namespace cynotor
 
             for ( int i = 0; i < mCurrentPoint + 1; i++ )
             {
-                mLine.SetPosition ( i, mPointArray[i].transform.position, true );                 
+                mLine.SetPosition ( i, mPointArray[i % mCurrentPoint].transform.position, true );                 
 
                 if ( i == mCurrentPoint )
                 {

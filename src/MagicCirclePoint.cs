@@ -48,8 +48,8 @@ namespace cynotor
 
         /// <summary>
         /// PosID of the slot currently overlapped, or NOT_CHANGE when there is none.
-        /// OnTriggerExit2D clears it, so leaving one slot for another still ends with the last slot
-        /// entered.
+        /// OnTriggerExit2D clears it only on leaving that slot, so leaving one slot for another still
+        /// ends with the last slot entered.
         /// </summary>
         int mChangePoint = NOT_CHANGE;
 
@@ -212,7 +212,8 @@ namespace cynotor
                 PointPosData point = other.GetComponent<PointPosData>();
                 point.Point.EndLightAnimation();
 
-                mChangePoint = NOT_CHANGE;
+                if (mChangePoint == point.Point.PosID)
+                    mChangePoint = NOT_CHANGE;
             }
         }
 

@@ -90,8 +90,7 @@ namespace cynotor
 			// Checkpoint変更確認
 			if (Checkpoint.Length < _MeshGeneratemPositions)
 			{
-				// Fewer than two checkpoints make no line, so the mesh is cleared every frame
-				// while that holds.
+				// Fewer than two checkpoints make no line, so a drawn mesh is cleared.
 				Clear();
 			}
 
@@ -132,9 +131,9 @@ namespace cynotor
 				wLength += Vector3.Magnitude(Checkpoint[iCnt] - Checkpoint[iCnt + 1]);
 			}
 			// Sample count is the summed straight-line distance between checkpoints divided by
-			// 1/Detail, so it grows with both length and Detail. Example: points 10 units apart
-			// with Detail 2 give 20 steps and 21 positions.
-			int wPositionVertices = (int)(wLength / wDetailRange);
+			// 1/Detail, so it grows with both length and Detail, with at least one step. Example:
+			// points 10 units apart with Detail 2 give 20 steps and 21 positions.
+			int wPositionVertices = Mathf.Max(1, (int)(wLength / wDetailRange));
 
 			// 座標計算
 			for(int iCnt=0; iCnt<=wPositionVertices; iCnt++)
@@ -298,6 +297,7 @@ namespace cynotor
 
 				// meshに情報登録
 				Mesh wMesh = mFilter.mesh;
+				wMesh.Clear();
 				wMesh.vertices	= mVertices;
 				wMesh.uv		= mUV;
 				wMesh.triangles = wTriangles;
@@ -316,8 +316,8 @@ namespace cynotor
 		/// </summary>
 		public void Clear()
 		{
-			// meshがなければ何もしない
-			if (mFilter.sharedMesh == null)
+			// meshがなければ(空なら)何もしない
+			if (mFilter.sharedMesh == null || mFilter.sharedMesh.vertexCount == 0)
 				return;
 
 			// meshを削除

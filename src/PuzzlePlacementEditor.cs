@@ -213,9 +213,8 @@ namespace cynotor
             yield return new WaitForSeconds(0.2f);
             
             // The file number is parsed from fixed characters 9 to 11 of the prefab name, which
-            // matches the "PuzzleNN_NNN" pattern built in SaveNewPuzzle. The parse is done only
-            // for sizes below 10.
-            if ( mPointCount < 10 )
+            // matches the "PuzzleNN_NNN" pattern built in SaveNewPuzzle for two-digit sizes.
+            if ( mPointCount < 100 )
             {
                 // int.Parse throws if the name is shorter or those characters are not digits.
                 mFileNum = int.Parse ( editPuzzlePrefab.name.Substring(9,3));

@@ -89,6 +89,16 @@ namespace Tests
 			Assert.Empty(Engine.errors);
 		}
 
+		// A reloaded placement of ten points gives its number to the End save that pairs with it.
+		[Fact]
+		public void ReloadOfATenPointPlacementNumbersTheEndSaveAfterIt()
+		{
+			Play.Do("gui slider 1 10", "gui New Create Puzzle", "wait 0.5");
+			UnityEngine.Object.FindObjectOfType<cynotor.PuzzlePlacementEditor>().editPuzzlePrefab = Player.Assets.Placement(null, "Puzzle10_003S", Enumerable.Range(0, 10).ToArray()).gameObject;
+			Assert.Contains("Create:Puzzle10_003E", Play.Do("gui Reload", "wait 0.5", "gui Start", "gui Save New", "wait 1"));
+			Assert.Empty(Engine.errors);
+		}
+
 		// check tries the slider's number of moves from the solved circle and shows the first board
 		// that matches the edited placement, with its moves.
 		[Fact]

@@ -201,6 +201,17 @@ namespace Tests
 			Assert.Equal(clear, puzzle.IsNextStage());
 		}
 
+		// On the largest ring the slots overlap, so a point dragged past Slot1 enters Slot2 before it leaves Slot1.
+		[Fact]
+		public void OnTheLargestRingADragPastASlotSwapsWithTheSlotItEndsOn()
+		{
+			InGamePlay.Start(GameManager.MODE.ENDLESS_TIMEATTACK);
+			PuzzleManager.instance.NextStage(15, 0);
+			string look = Play.Do("wait 1", "drag Slot0 Slot2", "wait 0.5", "look");
+			Assert.Equal(new[] { 2, 1, 0 }.Concat(Enumerable.Range(3, 12)), InGamePlay.Layout(look));
+			Assert.Empty(Engine.errors);
+		}
+
 		// Bonus = TimeBonusArray[moves - DragNum + 4], clamped: the first page allows 2 moves.
 		[Theory]
 		[InlineData(new[] { 1, 0 }, 4f, "Crystal_TimeAdd")]

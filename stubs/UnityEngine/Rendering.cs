@@ -100,6 +100,8 @@ namespace UnityEngine
             set { m_Vertices = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
         }
 
+        public int vertexCount { get { return m_Vertices.Length; } }
+
         public Vector2[] uv
         {
             get { return (Vector2[])m_Uv.Clone(); }
