@@ -207,6 +207,7 @@ namespace cynotor
 						SaveData.AddClearedStage(element);
 						SaveData.SetAreaCleared(element);
 						SetIslandState(ISLANDSTATE.AREA_SELECT);
+						Wait = 0.0f;
 
 						// Index 1 is the second area's pins: this state only follows the first
 						// area's clear.
@@ -229,6 +230,7 @@ namespace cynotor
 						SaveData.SetAreaCleared(element);
 
 						SetIslandState(ISLANDSTATE.AREA_SELECT);
+						Wait = 0.0f;
 
 						// Index 2 is the third area's pins: this state follows the second area's
 						// clear.
@@ -330,7 +332,7 @@ namespace cynotor
 				//ピンの繰り返し回転を再生
 				PinManager[i].IsPlayCurrentPinAnimation = true;
 				//エリアクリアフラグが立っていたら、エリアピン再生
-				if (SaveData.SetAreaCleared(element))
+				if (SaveData.IsAreaCleared(element))
 				{
 					PinManager[i].IsClear = true;
 				}
