@@ -54,7 +54,7 @@ public class SelectPinControl : MonoBehaviour {
 				isTouch = false;
 			}
 			//離したとき
-			if(InputManager.I.isUp(0)){
+			else if(InputManager.I.isUp(0)){
 				//離したのがその判定の物であるか
 				if(InputManager.I.isTouchInCollider(0,InputStatus.up,collider2D)){
 					PinManager.ChkTouchPinNum(this);
@@ -121,13 +121,13 @@ public class SelectPinControl : MonoBehaviour {
 
 	/// <summary>
 	/// Returns false if a fade is already running or if alpha is already at the end point of the
-	/// previous direction; the check uses the old FadeOut, not _FadeFlag.
+	/// requested direction.
 	/// </summary>
 	public bool SetFade(bool _FadeFlag){
 		if(isFade){
 			return false;
 		}
-		if(FadeOut){
+		if(_FadeFlag){
 			if(Alpha <= 0.0f){
 				return false;
 			}

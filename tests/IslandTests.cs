@@ -53,6 +53,7 @@ namespace Tests
 		{
 			Boot((PrefKeys.ProgressWater, 1));
 			Play.Do("click IslandButton", "wait 2", "tap FireForest", "wait 1.5");
+			Assert.DoesNotContain("StageSelectWindow", Play.Do("flick 180 397 226 397", "wait 1", "look"));   // a flick across the pin opens nothing
 			string cleared = Play.Do("tap FirePin1", "wait 1", "look StageSelectWindow");
 			Assert.Contains("AreaName (320,620): text \"Fire Forest\"", cleared);
 			Assert.Contains("StageName (320,560): text \"Smoke Trail\"", cleared);
