@@ -60,6 +60,7 @@ namespace cynotor
         // 値を変更する
         public void Initialize(int stageNum, bool isCleared)
         {
+            LoadResource();
             // Stored before validation, so AcceptStage uses this number even when the stage data
             // is missing.
             mSelectedStage = stageNum;
