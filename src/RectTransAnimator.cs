@@ -222,8 +222,8 @@ namespace cynotor
 			// absolute values instead of offsets.
 			mDefaultRotation = T.eulerAngles * (mRelativeRotation ? 1 : 0);
 			// In relative mode, scale multiplies the current localScale by the curve values
-			// instead of adding to it.
-			mDefaultScale = T.localScale * (mRelativeScale ? 1 : 0);
+			// instead of adding to it. It is kept in either mode, as the scale to restore on end.
+			mDefaultScale = T.localScale;
 			
 			// 最初画像無し
 			if(mImage!=null)mImage.enabled = false;

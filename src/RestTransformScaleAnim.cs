@@ -104,8 +104,8 @@ namespace cynotor
 			// Timer初期化
 			mTimer.mTimeLimit = mAnimationTime;
 
-			// 相対指定なら現在値
-			mDefaultScale = T.localScale * (mRelativeScale ? 1 : 0);
+			// 現在値（相対指定の基準、終了時の初期化先）
+			mDefaultScale = T.localScale;
 
 			// リセット（初期設定）
 			Reset();

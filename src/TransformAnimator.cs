@@ -91,7 +91,7 @@ public class TransformAnimator : MonoBehaviour {
         // アニメーションの基準値はここで生成したTransformになる
         mDefaultPosition = T.position * (mRelativePosition ? 1f : 0f);
         mDefaultRotation = T.eulerAngles * (mRelativeRotation ? 1f : 0f);
-        mDefaultScale = T.localScale * (mRelativeScale ? 1f : 0f);
+        mDefaultScale = T.localScale;
 
         Reset();
 	}
