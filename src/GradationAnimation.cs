@@ -24,7 +24,7 @@ namespace cynotor
 			if (!mIsAnim) return;
 
 			// The gradient is read from 1 down to 0. At zero the time refills, and that frame
-			// keeps the colour.
+			// keeps the colour; without IsLoop the animation stops there.
 			if (mAnimCurrentTime > 0.0f)
 			{
 				mAnimCurrentTime -= Time.deltaTime;
@@ -34,6 +34,7 @@ namespace cynotor
 			else
 			{
 				mAnimCurrentTime = AnimTime;
+				mIsAnim = IsLoop;
 			}
 		}
 

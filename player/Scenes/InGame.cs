@@ -208,7 +208,7 @@ namespace Player
 			var glow = new Gradient();
 			glow.SetKeys(new[] { new GradientColorKey(Color.white, 0f), new GradientColorKey(new Color(1f, 1f, 0.4f), 0.5f), new GradientColorKey(Color.white, 1f) },
 				new[] { new GradientAlphaKey(1f, 0f) });
-			Make.Add<GradationAnimation>(orb, new { Gradation = glow, AnimTime = 0.6f });
+			Make.Add<GradationAnimation>(orb, new { Gradation = glow, AnimTime = 0.6f, IsLoop = true });
 			Make.Add<AppearAnimation>(orb, new { AnimTime = 0.3f, PosCurve = Make.Linear(0f, 1f), Gradation = Fade(0f, 1f, Color.white) });
 			Make.Prefab(point);
 

@@ -29,7 +29,7 @@ namespace Player
 			point.AddComponent<Rigidbody2D>();
 			GameObject sprite = Make.SpriteObj("Sprite", point.transform, 0f, 0f, "magic_point").gameObject;
 			Make.Add<ScaleAnimation>(sprite, new { AnimCurve = Make.Curve(0f, 1f, 0.5f, 1.3f, 1f, 1f), AnimTime = 0.5f });
-			Make.Add<GradationAnimation>(sprite, new { Gradation = glow });
+			Make.Add<GradationAnimation>(sprite, new { Gradation = glow, IsLoop = true });
 			Make.Add<AppearAnimation>(sprite, new { AnimTime = 0.3f, Gradation = fadeIn });
 
 			// A slot: the place a point sits in, and where a drag starts.
