@@ -49,8 +49,7 @@ namespace cynotor
 	            Debug.LogError("[PageControl] PageObject not found");
 	        }
 
-	        // Read once here; ResetColor writes this value back, but into "_Color", not
-	        // "_SubTexColor".
+	        // Read once here; ResetColor writes this value back.
 	        mOriginColor = PageObject.renderer.material.GetColor("_SubTexColor");
 
 		}
@@ -204,7 +203,8 @@ namespace cynotor
 	        {
 	            return;
 	        }
-	        PageObject.renderer.material.SetColor("_Color", mOriginColor);
+	        mChangeColorCurrentTimer = 0;
+	        PageObject.renderer.material.SetColor("_SubTexColor", mOriginColor);
 	    }
 
 
