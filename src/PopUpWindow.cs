@@ -405,7 +405,8 @@ namespace cynotor
             // 子オブジェクトを、コンポーネントスタックに移動しておく
             for (int i = 0, num = transform.childCount; i < num; ++i)
             {
-                transform.GetChild(i)
+                // Each move takes the first child away, so the next one is first in turn.
+                transform.GetChild(0)
                          .transform
                          .SetParent(mObjectComponentStack.transform);
             }
