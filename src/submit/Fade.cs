@@ -152,8 +152,8 @@ namespace submit
             for (int i = 0; i < gameObjects.Length; i++)
             {
                 // Matching is by name, so any other object named like this one or its parent also
-                // survives.
-                if(gameObjects[i].name!=gameObject.name && gameObjects[i].name!=gameObject.transform.parent.name)
+                // survives. The fade's own hierarchy, the loading indicator included, survives too.
+                if(gameObjects[i].name!=gameObject.name && gameObjects[i].name!=gameObject.transform.parent.name && gameObjects[i].transform.root!=transform.root)
                 {
                     Destroy(gameObjects[i]);
                 }
