@@ -45,7 +45,7 @@ namespace cynotor
         void Start()
         {
             //フェード画像
-            mScreenTexture = new Texture2D(32,32, TextureFormat.RGB24, false);
+            mScreenTexture = new Texture2D(1,1, TextureFormat.RGB24, false);
             mScreenTexture.SetPixel(0, 0, Color.white);
             mScreenTexture.Apply();
 

@@ -352,7 +352,7 @@ namespace cynotor
                     // MAX_INPUT-1 cannot be stored.
                     if (t.fingerId >= MAX_INPUT)
                     {
-                        break;
+                        continue;
                     }
 
                     // 入力の場所を入力配列へ代入させる

@@ -78,9 +78,8 @@ namespace cynotor {
                     // Unity has only 32 layers, so a name at index 32 or above aborts the loop and
                     // later names are never registered.
                     if(i > 31){throw new System.IndexOutOfRangeException();}// 0～31以上のレイヤー名は登録できない
-                    if(LayerNames[i] == string.Empty){continue;}// レイヤー名が空欄であれば、スキップ
-                    // A duplicate name throws ArgumentException, which stops registration at that
-                    // point and leaves every later name unregistered.
+                    if(LayerNames[i] == string.Empty || Layer.ContainsKey(LayerNames[i])){continue;}// レイヤー名が空欄であれば、スキップ
+                    // A duplicate name is skipped, so it keeps the index of its first entry.
                     Layer.Add(LayerNames[i], i);
                 }
             }
