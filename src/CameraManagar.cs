@@ -33,7 +33,7 @@ namespace cynotor
 
             DontDestroyOnLoad(this);
 
-            camera.fieldOfView = mDefaultSize;
+            GetComponent<Camera>().fieldOfView = mDefaultSize;
 
             ScreenResolution.x = Screen.width;
             ScreenResolution.y = Screen.height;

@@ -12,7 +12,7 @@ namespace cynotor
 		void Start ()
 		{
 			// The depth texture is turned on so the material's shader can sample scene depth.
-			camera.depthTextureMode = DepthTextureMode.Depth;	// DepthShaderのみだから
+			GetComponent<Camera>().depthTextureMode = DepthTextureMode.Depth;	// DepthShaderのみだから
 		}
 		
 		void OnRenderImage( RenderTexture src, RenderTexture dest )

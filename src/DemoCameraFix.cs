@@ -28,7 +28,7 @@ namespace cynotor
 		void Awake()
 		{
 			//カメラ情報
-			camera.fieldOfView = mDefaultSize;
+			GetComponent<Camera>().fieldOfView = mDefaultSize;
 
 			//画面解像度を取得
 			ScreenResolution.x = Screen.width;

@@ -65,7 +65,7 @@ namespace cynotor
             // Registered so that ResetButton can reach every live button. OnDestroy removes it.
             mTargets.Add(this);
 			isEnabled = true;
-            mButton = transform.collider2D;
+            mButton = transform.GetComponent<Collider2D>();
             sRenderer = transform.GetComponent<SpriteRenderer>();
         }
 

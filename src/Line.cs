@@ -15,7 +15,7 @@ public class Line : MonoBehaviour {
 	void Start () 
 	{
 		//すべての画面に映すために最前面に置く(最前面のSortlayerを作っている)
-		renderer.sortingLayerName = "Line";
+		GetComponent<Renderer>().sortingLayerName = "Line";
 	}
 	
 	// Update is called once per frame

@@ -56,7 +56,7 @@ public class SelectPinControl : MonoBehaviour {
 			//離したとき
 			if(InputManager.I.isUp(0)){
 				//離したのがその判定の物であるか
-				if(InputManager.I.isTouchInCollider(0,InputStatus.up,collider2D)){
+				if(InputManager.I.isTouchInCollider(0,InputStatus.up,GetComponent<Collider2D>())){
 					PinManager.ChkTouchPinNum(this);
 					IsClear = PinManager.ChkTouchCurrenPinIsCleared();
 					// Input stays disabled while the window is open, but only when the window
@@ -92,7 +92,7 @@ public class SelectPinControl : MonoBehaviour {
 	//flick等にできるように変更。
 	bool CheckTouchDown(){
 		if( InputManager.I.isDown(0) &&
-			InputManager.I.getTouchInCollider(this.gameObject.collider2D) != InputManager.DISABLE_ID  ){
+			InputManager.I.getTouchInCollider(this.gameObject.GetComponent<Collider2D>()) != InputManager.DISABLE_ID  ){
 			return true;
 		}
 

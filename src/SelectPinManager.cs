@@ -94,7 +94,7 @@ public class SelectPinManager : MonoBehaviour
 			//離したとき
 			if(InputManager.I.isUp(0)){
 				//離したのがその判定の物であるか
-				if(InputManager.I.isTouchInCollider(0,InputStatus.up,collider2D)){
+				if(InputManager.I.isTouchInCollider(0,InputStatus.up,GetComponent<Collider2D>())){
 					//〜〜〜〜その判定の物だった時の処理〜〜〜〜
 
 					IslandManager.TouchArea(MyArea);
@@ -129,7 +129,7 @@ public class SelectPinManager : MonoBehaviour
 	//flick等にできるように変更。
 	bool CheckTouchDown(){
 		if( InputManager.I.isDown(0) &&
-			InputManager.I.getTouchInCollider(this.gameObject.collider2D) != InputManager.DISABLE_ID  ){
+			InputManager.I.getTouchInCollider(this.gameObject.GetComponent<Collider2D>()) != InputManager.DISABLE_ID  ){
 			return true;
 		}
 
@@ -178,15 +178,15 @@ public class SelectPinManager : MonoBehaviour
 	//一個一個に対してのコライダーを操作する
 	//----------------------------------------------------------
 	public void SetCollider(bool _Enable){
-		collider2D.enabled = _Enable;
+		GetComponent<Collider2D>().enabled = _Enable;
 	}
 	public void SetAllPinCollider(bool _Enable){
 		for(int i = 0; i < PinArray.Length;i++){
 			// Hidden pins are never made touchable, even when enabling all.
 			if(_Enable == true && PinArray[i].isDraw == false){
-				PinArray[i].collider2D.enabled = false;
+				PinArray[i].GetComponent<Collider2D>().enabled = false;
 			}else{
-				PinArray[i].collider2D.enabled = _Enable;
+				PinArray[i].GetComponent<Collider2D>().enabled = _Enable;
 			}
 		}
 	}
@@ -231,10 +231,10 @@ public class SelectPinManager : MonoBehaviour
 //赤い線
 //----------------------------------------------------------
 	public void SetDrawLineEnable(bool _inEnable){
-		DrawLine.renderer.enabled = _inEnable;
+		DrawLine.GetComponent<Renderer>().enabled = _inEnable;
 	}
 	public void SetDrawMagicLineEnable(bool _inEnable){
-		DrawMagicLine.renderer.enabled = _inEnable;
+		DrawMagicLine.GetComponent<Renderer>().enabled = _inEnable;
 	}
 	public void SetStartAnimationMagicLine(){
 		IslandLineMaterialControl lineControl = DrawMagicLine.GetComponent<IslandLineMaterialControl>();

@@ -13,9 +13,9 @@ namespace cynotor
 		// Use this for initialization
 		void Start() 
 		{
-			// Uses the old Component.renderer shortcut; the object must carry a Renderer.
-			renderer.sortingLayerName = LayerName;
-			renderer.sortingOrder = OrderInLayer;
+			// The object must carry a Renderer.
+			GetComponent<Renderer>().sortingLayerName = LayerName;
+			GetComponent<Renderer>().sortingOrder = OrderInLayer;
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace cynotor
         {
             // Copies the main camera's field of view so switching cameras does not change the
             // framing; it stays hidden until ActivateTitleCamera.
-            mCamera.camera.fieldOfView = Camera.main.fieldOfView;
+            mCamera.GetComponent<Camera>().fieldOfView = Camera.main.fieldOfView;
             mCamera.SetActive(false);
         }
 

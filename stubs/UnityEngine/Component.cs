@@ -19,10 +19,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 
-		public Renderer renderer { get { return go.renderer; } }
-		public Collider2D collider2D { get { return go.collider2D; } }
-		public Camera camera { get { return go.camera; } }
-
 		// Called once a frame for engine components on active objects (sound time, for one).
 		internal virtual void EngineUpdate() { }
 	}

@@ -103,8 +103,6 @@ namespace UnityEngine
 		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		public void SendMessage(string methodName)
 		{
