@@ -50,7 +50,7 @@ namespace cynotor
 	        }
 
 	        // Read once here; ResetColor writes this value back.
-	        mOriginColor = PageObject.renderer.material.GetColor("_SubTexColor");
+	        mOriginColor = PageObject.GetComponent<Renderer>().material.GetColor("_SubTexColor");
 
 		}
 
@@ -85,7 +85,7 @@ namespace cynotor
 	            {
 	                return;
 	            }
-	            PageObject.renderer.material.SetColor("_SubTexColor", tNextColor);
+	            PageObject.GetComponent<Renderer>().material.SetColor("_SubTexColor", tNextColor);
 	        }
 
 	    }
@@ -129,7 +129,7 @@ namespace cynotor
 	            return;
 	        }
 
-	        PageObject.renderer.material.SetTexture("_SubTex",_inTex);
+	        PageObject.GetComponent<Renderer>().material.SetTexture("_SubTex",_inTex);
 
 	    }
 
@@ -190,7 +190,7 @@ namespace cynotor
 	        // With a nonpositive timer the fade is skipped and the color is set at once.
 	        if (mChangeColorTimer <= 0)
 	        {
-	            PageObject.renderer.material.SetColor("_SubTexColor", _color);
+	            PageObject.GetComponent<Renderer>().material.SetColor("_SubTexColor", _color);
 	        }
 	    }
 
@@ -204,7 +204,7 @@ namespace cynotor
 	            return;
 	        }
 	        mChangeColorCurrentTimer = 0;
-	        PageObject.renderer.material.SetColor("_SubTexColor", mOriginColor);
+	        PageObject.GetComponent<Renderer>().material.SetColor("_SubTexColor", mOriginColor);
 	    }
 
 

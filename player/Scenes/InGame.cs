@@ -142,7 +142,7 @@ namespace Player
 			{
 				GameObject page = Make.Obj("Page0" + (i + 1), book.transform, 0f, 0f, 1f);
 				page.AddComponent<MeshRenderer>().sharedMaterial = new Material("page");
-				page.renderer.sharedMaterial.SetColor("_SubTexColor", Color.white);
+				page.GetComponent<Renderer>().sharedMaterial.SetColor("_SubTexColor", Color.white);
 				PageAnimation anim = Make.Add<PageAnimation>(page, new { PageAnimator = page.AddComponent<Animator>() });
 				pages[i] = Make.Add<PageControl>(page, new { MyAnimation = anim, PageObject = page, TurnTimer = 1f });
 			}

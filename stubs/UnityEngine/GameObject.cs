@@ -102,8 +102,6 @@ namespace UnityEngine
 			for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), result, includeInactive);
 		}
 
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-
 		public void SendMessage(string methodName)
 		{
 			bool received = false;
