@@ -325,9 +325,10 @@ namespace cynotor
 			// Clear empties the control points as well, so the line stays empty until new points
 			// are added.
 			Checkpoint = new Vector3[0];
-			// A one-element vertex array is below the 4-vertex minimum, so the following
-			// updateMesh takes the clearing branch.
+			// One-element vertex and position arrays are below the minimums, so the following
+			// updateMesh takes the clearing branch and no later update rebuilds the old line.
 			mVertices = new Vector3[1];
+			mPositions = new Vector3[1];
 			// updateMesh returns early unless isUpdated is set, so the flag is raised for this one
 			// call and lowered again.
 			isUpdated = true;
