@@ -199,9 +199,9 @@ namespace cynotor
             // so that the drawn polygon closes.
             for ( int i = 0; i < mCurrentPoint + 1; i++ )
             {
-                mLine.SetPosition ( i, mPointArray[i % mCurrentPoint].transform.position, true ); 
+                if ( i < mCurrentPoint ) mLine.SetPosition ( i, mPointArray[i].transform.position, true ); 
 
-                // At i == mCurrentPoint the index wraps round to point 0, which closes the line.
+                // At i == mCurrentPoint the last vertex is point 0, which closes the line.
                 if ( i == mCurrentPoint )
                 {
                     mLine.SetPosition ( i, mPointArray[0].transform.position, true );
@@ -265,7 +265,7 @@ namespace cynotor
 
             for ( int i = 0; i < mCurrentPoint + 1; i++ )
             {
-                mLine.SetPosition ( i, mPointArray[i % mCurrentPoint].transform.position, false );
+                if ( i < mCurrentPoint ) mLine.SetPosition ( i, mPointArray[i].transform.position, false );
 
                 // This condition is true only on the last pass, which closes the loop back to
                 // point 0.
@@ -845,7 +845,7 @@ namespace cynotor
 
             for ( int i = 0; i < mCurrentPoint + 1; i++ )
             {
-                mLine.SetPosition ( i, mPointArray[i % mCurrentPoint].transform.position, true );                 
+                if ( i < mCurrentPoint ) mLine.SetPosition ( i, mPointArray[i].transform.position, true );                 
 
                 if ( i == mCurrentPoint )
                 {

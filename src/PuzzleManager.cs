@@ -198,7 +198,7 @@ namespace cynotor
             {
                 // Vertices follow ball ID order, not slot order. The drawn shape therefore shows
                 // the order the player is trying to fix.
-                mLine.SetPosition(i, mPointArray[i % mCurrentPoint].transform.position, true);
+                if (i < mCurrentPoint) mLine.SetPosition(i, mPointArray[i].transform.position, true);
                 if (i == mCurrentPoint)
                 {
                     mLine.SetPosition(i, mPointArray[0].transform.position, true);
@@ -287,7 +287,7 @@ namespace cynotor
             mLine.SetVertexCount(mCurrentPoint + 1);
             for (int i = 0; i < mCurrentPoint + 1; ++i)
             {
-                mLine.SetPosition(i, mPointArray[i % mCurrentPoint].transform.position, false);
+                if (i < mCurrentPoint) mLine.SetPosition(i, mPointArray[i].transform.position, false);
                 if (i >= mCurrentPoint)
                 {
                     mLine.SetPosition(i, mPointArray[0].transform.position, false);
@@ -1224,7 +1224,7 @@ namespace cynotor
             //Linerendererの開始
             for (int i = 0; i < mCurrentPoint + 1; ++i)
             {
-                mLine.SetPosition(i, mPointArray[i % mCurrentPoint].transform.position, true);
+                if (i < mCurrentPoint) mLine.SetPosition(i, mPointArray[i].transform.position, true);
                 if (i == mCurrentPoint)
                 {
                     mLine.SetPosition(i, mPointArray[0].transform.position, true);
