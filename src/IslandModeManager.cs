@@ -724,9 +724,9 @@ namespace cynotor
 			int clearedStage = SaveData.GetClearedStage(element);
 			// Example: 5 stages with 3 cleared means pin 4 is new; with 4 cleared, this clear is
 			// the last and starts the area-clear demo.
-			int DawNum = PinManager[(int)CurrentArea].GetStageNum();
+			int stageNum = PinManager[(int)CurrentArea].GetStageNum();
 			// When every stage is already cleared, nothing animates and the state stays as it is.
-			if (DawNum > clearedStage)
+			if (stageNum > clearedStage)
 			{
 				//前に出現させておいたラインを非表示に
 				PinManager[(int)CurrentArea].SetDrawLine(false);
@@ -738,7 +738,7 @@ namespace cynotor
 				// event shows them.
 				PinManager[(int)CurrentArea].SetPinAlpha(0.0f, clearedStage + 1);
 
-				if (DawNum == clearedStage + 1)
+				if (stageNum == clearedStage + 1)
 				{
 					PinManager[(int)CurrentArea].IsClear = true;
 					isPlayAreaClearDemo = true;
