@@ -211,9 +211,9 @@ namespace cynotor
 
 						// Index 1 is the second area's pins: this state only follows the first
 						// area's clear.
-						PinManager[1].IsPlayCurrentPinAnimation = true;
-						PinManager[1].DrawPinArray(true, 0);
-						PinManager[1].SetFadePin(false, PinManager[1].GetCurrentPin());
+						PinManager[(int)ISLAND_AREA.ICE_MOUNTAIN].IsPlayCurrentPinAnimation = true;
+						PinManager[(int)ISLAND_AREA.ICE_MOUNTAIN].DrawPinArray(true, 0);
+						PinManager[(int)ISLAND_AREA.ICE_MOUNTAIN].SetFadePin(false, PinManager[(int)ISLAND_AREA.ICE_MOUNTAIN].GetCurrentPin());
 
 						Sound.Controller.ResetContinue(BGMList.StageSelectBeforeClearBGM);
 						Sound.Controller.PlayByOrder(BGMList.StageSelectBeforeClearBGM, 0);
@@ -234,9 +234,9 @@ namespace cynotor
 
 						// Index 2 is the third area's pins: this state follows the second area's
 						// clear.
-						PinManager[2].IsPlayCurrentPinAnimation = true;
-						PinManager[2].DrawPinArray(true, 0);
-						PinManager[2].SetFadePin(false, PinManager[2].GetCurrentPin());
+						PinManager[(int)ISLAND_AREA.LIGHT_TREE].IsPlayCurrentPinAnimation = true;
+						PinManager[(int)ISLAND_AREA.LIGHT_TREE].DrawPinArray(true, 0);
+						PinManager[(int)ISLAND_AREA.LIGHT_TREE].SetFadePin(false, PinManager[(int)ISLAND_AREA.LIGHT_TREE].GetCurrentPin());
 
 						Sound.Controller.ResetContinue(BGMList.StageSelectBeforeClearBGM);
 						Sound.Controller.PlayByOrder(BGMList.StageSelectBeforeClearBGM, 0);
