@@ -1,5 +1,4 @@
 using UnityEngine;
-using Deviceinput = UnityEngine.Input;
 using Rect = UnityEngine.Rect;
 
 namespace cynotor{
