@@ -39,7 +39,7 @@ public class SelectPinControl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		bool IsClear = false;
+		bool isCleared = false;
 
 		if(isTouch == false){			//押せない状態のその時
 			// A press is latched here, and the release is acted on only if it happens inside this
@@ -57,10 +57,10 @@ public class SelectPinControl : MonoBehaviour {
 				//離したのがその判定の物であるか
 				if(InputManager.I.isTouchInCollider(0,InputStatus.up,GetComponent<Collider2D>())){
 					PinManager.ChkTouchPinNum(this);
-					IsClear = PinManager.ChkTouchCurrenPinIsCleared();
+					isCleared = PinManager.ChkTouchCurrenPinIsCleared();
 					// Input stays disabled while the window is open, but only when the window
 					// reports that it opened.
-					if(Window.SetStageSelectWindow(DataListNumber,IsClear)){
+					if(Window.SetStageSelectWindow(DataListNumber,isCleared)){
 						InputManager.I.isEnabled = false;
 					}
 				}
@@ -122,11 +122,11 @@ public class SelectPinControl : MonoBehaviour {
 	/// Returns false if a fade is already running or if alpha is already at the end point of the
 	/// requested direction.
 	/// </summary>
-	public bool SetFade(bool _FadeFlag){
+	public bool SetFade(bool _FadeOut){
 		if(isFade){
 			return false;
 		}
-		if(_FadeFlag){
+		if(_FadeOut){
 			if(Alpha <= 0.0f){
 				return false;
 			}
@@ -135,7 +135,7 @@ public class SelectPinControl : MonoBehaviour {
 				return false;
 			}
 		}
-		FadeOut = _FadeFlag;
+		FadeOut = _FadeOut;
 		FadeCnt = 0.0f;
 		isFade = true;
 		return true;
