@@ -68,13 +68,13 @@ public class SelectPinManager : MonoBehaviour
 		DrawMagicLine.SetVertexCount(PinArray.Length+1);
 
 		for(int i=0; i<=PinArray.Length; i++){
-			int p = 0;
+			int pinIndex = 0;
 			if(i >= PinArray.Length ){
-				p = DrawMagicLineOrder[0];
+				pinIndex = DrawMagicLineOrder[0];
 			}else{
-				p = DrawMagicLineOrder[i];
+				pinIndex = DrawMagicLineOrder[i];
 			}
-			DrawMagicLine.SetPosition(i, PinArray[p].transform.localPosition);		//線引き
+			DrawMagicLine.SetPosition(i, PinArray[pinIndex].transform.localPosition);		//線引き
 		}
 		DrawMagicLine.RefreshAll();
 		
@@ -112,11 +112,11 @@ public class SelectPinManager : MonoBehaviour
 				// here.
 				PinArray[CurrentPin].transform.Rotate(new Vector3(0.0f, 0.0f, PinRotSpeed));
                 Vector3 scale = Vector3.zero;
-                float ScaleScale = 0.0f;
+                float pinScale = 0.0f;
                 ScaleTimer += Time.deltaTime;
 
-                ScaleScale = PinScaleCurve.Evaluate(ScaleTimer);
-                scale = new Vector3(ScaleScale, ScaleScale, ScaleScale);
+                pinScale = PinScaleCurve.Evaluate(ScaleTimer);
+                scale = new Vector3(pinScale, pinScale, pinScale);
 				PinArray[CurrentPin].transform.localScale= scale;
             }
         }
@@ -197,13 +197,13 @@ public class SelectPinManager : MonoBehaviour
 	public void SetDrawLine(bool _isAnimation = false){
 		// Draws ClearPinNum+1 vertices from pin 0 onward, and any index past the end wraps to pin
 		// 0; clearing all 5 of 5 pins draws 6 vertices that close on pin 0.
-		int Num = ClearPinNum+1;
+		int vertexCount = ClearPinNum+1;
 		int index = 0;
 			
-		if(DrawLine.SetVertexCount(Num) == false){
+		if(DrawLine.SetVertexCount(vertexCount) == false){
 			return;
 		}
-		for(int i=0;i<Num;i++){				//必要以上に書いてたから足りない時間引いた時分書けるよー
+		for(int i=0;i<vertexCount;i++){				//必要以上に書いてたから足りない時間引いた時分書けるよー
 			index = i;
 			if(index >= PinArray.Length){
 				index = 0;
@@ -218,10 +218,10 @@ public class SelectPinManager : MonoBehaviour
 		if(_isAnimation == true){
 			// With animation, the reset leaves one segment fewer, and StartAnimation then draws
 			// the newest segment.
-			lineControl.ResetAnimation(Num - 2);
+			lineControl.ResetAnimation(vertexCount - 2);
 			lineControl.StartAnimation();
 		}else{
-			lineControl.ResetAnimation(Num - 1);
+			lineControl.ResetAnimation(vertexCount - 1);
 		}
 	}
 
