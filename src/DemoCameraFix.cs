@@ -35,11 +35,11 @@ namespace cynotor
 			ScreenResolution.y = Screen.height;
 
 			//画面解像度からするとデフォルトサイズは何倍か
-			float tsr = ScreenResolution.x / ScreenResolution.y;
-			float tdr = DefaultResolution.x / DefaultResolution.y;
+			float screenAspect = ScreenResolution.x / ScreenResolution.y;
+			float defaultAspect = DefaultResolution.x / DefaultResolution.y;
 			// ScreenRate is default aspect over screen aspect, e.g. 640x960 on a 1080x1920 screen
 			// gives 0.667/0.5625 ≈ 1.19.
-			ScreenRate =  tdr/tsr;
+			ScreenRate =  defaultAspect/screenAspect;
 
 			//ゲーム中のカメラ座標を修正
 			mInGamePosition *= ScreenRate;
