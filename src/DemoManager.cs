@@ -87,18 +87,18 @@ namespace cynotor
 					
 					// Progress runs from 0 at the start to 1 at the end; the time is clamped at 0
 					// so it never goes past 1.
-					float temp_time = mScrollCurrentTime/ScrollTime;
-					temp_time = 1 - temp_time;
+					float progress = mScrollCurrentTime/ScrollTime;
+					progress = 1 - progress;
 
 					//ここから魔法陣の出現時間
-					if( temp_time > mMagicRate && mIsMagic == false)
+					if( progress > mMagicRate && mIsMagic == false)
 					{
 						MagicAnim.SetActive( true );
 						mIsMagic = true;
 					}
 
 					//ここから島の回転時間
-					if( temp_time > mChangeRate && mIsChange == false){
+					if( progress > mChangeRate && mIsChange == false){
 						ChangeAnimation();
 						mIsChange = true;
 					}
@@ -106,12 +106,12 @@ namespace cynotor
 					//経過した割合をカーブと掛け合わせ位置を計算
 					Vector3 pos = Vector3.zero;
 					// Both scroll and camera use the same curve value, so they move in step.
-					pos.y  = mStartPos.y + (mGoalPos.y - mStartPos.y)*ScrollCurve.Evaluate(temp_time);
+					pos.y  = mStartPos.y + (mGoalPos.y - mStartPos.y)*ScrollCurve.Evaluate(progress);
 					ScrollTransform.localPosition = pos;
 
 
 					pos = Vector3.zero;
-					pos.z = mCameraStartPos.z + (mCameraGoalPos.z - mCameraStartPos.z)*ScrollCurve.Evaluate(temp_time);
+					pos.z = mCameraStartPos.z + (mCameraGoalPos.z - mCameraStartPos.z)*ScrollCurve.Evaluate(progress);
 					Camera.main.transform.position = pos;
 				}
 			}
