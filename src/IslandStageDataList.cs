@@ -57,9 +57,9 @@ namespace cynotor
         {
             // Counts by element tag, so stages of one area need not be contiguous in the table.
             int count = 0;
-            foreach(IslandStageDataSet st in IslandStageDataTable)
+            foreach(IslandStageDataSet stageData in IslandStageDataTable)
             {
-                if(st.Element == area)
+                if(stageData.Element == area)
                 {
                     count++;
                 }
