@@ -112,7 +112,7 @@ namespace cynotor
             for ( int i = 0; i < MAX_POINT; i++ )
             {
                 //中央プレハブのインスタンス作成
-                GameObject go = (GameObject)Instantiate ( MagicCirclePointPrefab );
+                GameObject go = Instantiate ( MagicCirclePointPrefab );
                 go.transform.parent  = transform;
                 // Points start parked at mDeadPos, off the visible circle, until CreateMagicCircle
                 // places the first mCurrentPoint of them.
@@ -127,16 +127,16 @@ namespace cynotor
                 mPointArray[i].IsCollider ( false );
 
                 //移動用座標プレハブのインスタンス作成
-                GameObject go2 = (GameObject)Instantiate ( PointPosPrefab );
-                go2.transform.parent  = transform;
-                go2.transform.position = mDeadPos;
-                go2.transform.localScale *= MagicCirclePointRate;
+                GameObject goPosData = Instantiate ( PointPosPrefab );
+                goPosData.transform.parent  = transform;
+                goPosData.transform.position = mDeadPos;
+                goPosData.transform.localScale *= MagicCirclePointRate;
 
-                mPosDataArray[i]    = go2.GetComponent<EditPointPosData> ();
+                mPosDataArray[i]    = goPosData.GetComponent<EditPointPosData> ();
                 mPosDataArray[i].ID = i;
             }
 
-            GameObject goLine = (GameObject)Instantiate ( LinePrefab );
+            GameObject goLine = Instantiate ( LinePrefab );
             goLine.transform.parent = transform;
             Vector3 pos  = Vector3.zero;
             pos.z        = 0;
