@@ -238,22 +238,22 @@ namespace cynotor
 
             for ( int i = 0; i < mCurrentPoint; i++ )
             {
-                Vector3 dir = Vector3.zero;
+                Vector3 pos = Vector3.zero;
                 float rad  = Mathf.PI;
-                float rad2 = rad / 2.0f;
+                float startAngle = rad / 2.0f;
 
                 // The angle starts at PI/2, so point 0 sits straight above the centre and the
                 // others follow counter-clockwise. With 4 points and Radius 1, point 1 is at angle
                 // PI, which is (-1, -1.45).
-                dir.x = mCenterPos.x + Radius * Mathf.Cos ( rad2 + ( 2.0f * rad / mCurrentPoint * i ) );
-                dir.y = mCenterPos.y + Radius * Mathf.Sin ( rad2 + ( 2.0f * rad / mCurrentPoint * i ) );
+                pos.x = mCenterPos.x + Radius * Mathf.Cos ( startAngle + ( 2.0f * rad / mCurrentPoint * i ) );
+                pos.y = mCenterPos.y + Radius * Mathf.Sin ( startAngle + ( 2.0f * rad / mCurrentPoint * i ) );
 
-                mPointArray[i].transform.position = dir;
+                mPointArray[i].transform.position = pos;
                 mPointArray[i].PosID = i;
                 mPointArray[i].IsCollider ( false );
 
-                mPosDataArray[i].Pos = dir;
-                mPosDataArray[i].transform.position = dir;
+                mPosDataArray[i].Pos = pos;
+                mPosDataArray[i].transform.position = pos;
                 // After this loop slot i holds point i and every PosID equals its slot, which is
                 // the solved layout.
                 mPosDataArray[i].Point = mPointArray[i];
@@ -773,16 +773,16 @@ namespace cynotor
         */
         public Vector3 GetAnimationEndPos ( int id )
         {
-            Vector3 dir = Vector3.zero;   
+            Vector3 pos = Vector3.zero;   
             float rad  = Mathf.PI;
-            float rad2 = rad / 2.0f;
+            float startAngle = rad / 2.0f;
 
             // This uses the same angle as the circle layout at 1.5 times the radius, so the end
             // position lies radially outside slot id.
-            dir.x = mCenterPos.x + Radius * 1.5f * Mathf.Cos ( rad2 + ( 2.0f * rad / mCurrentPoint * id ) );
-            dir.y = mCenterPos.y + Radius * 1.5f * Mathf.Sin ( rad2 + ( 2.0f * rad / mCurrentPoint * id ) );
+            pos.x = mCenterPos.x + Radius * 1.5f * Mathf.Cos ( startAngle + ( 2.0f * rad / mCurrentPoint * id ) );
+            pos.y = mCenterPos.y + Radius * 1.5f * Mathf.Sin ( startAngle + ( 2.0f * rad / mCurrentPoint * id ) );
 
-            return dir;
+            return pos;
         }
 
         /**
@@ -826,16 +826,16 @@ namespace cynotor
 
             for ( int i = 0; i < mCurrentPoint; i++ )
             {
-                Vector3 dir = Vector3.zero;   
+                Vector3 pos = Vector3.zero;   
                 float rad  = Mathf.PI;
-                float rad2 = rad / 2.0f;
+                float startAngle = rad / 2.0f;
 
-                dir.x = mCenterPos.x + Radius * Mathf.Cos ( rad2 + ( 2.0f * rad / mCurrentPoint * i ) );
-                dir.y = mCenterPos.y + Radius * Mathf.Sin ( rad2 + ( 2.0f * rad / mCurrentPoint * i ) );
+                pos.x = mCenterPos.x + Radius * Mathf.Cos ( startAngle + ( 2.0f * rad / mCurrentPoint * i ) );
+                pos.y = mCenterPos.y + Radius * Mathf.Sin ( startAngle + ( 2.0f * rad / mCurrentPoint * i ) );
 
                 mPointArray[i].IsCollider ( false );
 
-                mPosDataArray[i].transform.position = dir;
+                mPosDataArray[i].transform.position = pos;
                 // PosIDs are reset to match the restored slots, so the recorded layout becomes the
                 // new baseline.
                 mPosDataArray[i].Point.PosID = i;
