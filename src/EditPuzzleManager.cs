@@ -223,17 +223,17 @@ namespace cynotor
         /**
         *  魔法陣の生成
         */
-        private void CreateMagicCircle ( int num = MIN_POINT )
+        private void CreateMagicCircle ( int pointCount = MIN_POINT )
         {
             // Out-of-range sizes are logged and ignored, so mCurrentPoint and the circle stay as
             // they were.
-            if ( num < MIN_POINT || num > MAX_POINT )
+            if ( pointCount < MIN_POINT || pointCount > MAX_POINT )
             {
                 Debug.LogError ( "生成：頂点数が間違っています" );
                 return;
             }
 
-            mCurrentPoint = num;
+            mCurrentPoint = pointCount;
             mLine.SetVertexCount ( mCurrentPoint + 1 );
 
             for ( int i = 0; i < mCurrentPoint; i++ )
@@ -490,20 +490,20 @@ namespace cynotor
         /**
         *  正解以外のシャッフル
         */
-        public bool Shuffle ( int num = 3, bool flag = false )
+        public bool Shuffle ( int swapCount = 3, bool keepLayout = false )
         {
-            if ( !flag ) CreateMagicCircle ( mCurrentPoint );
+            if ( !keepLayout ) CreateMagicCircle ( mCurrentPoint );
 
             List<Vector2> saveData  = new List<Vector2> ();
 
             saveData.Clear ();
 
-            for ( int i = 0; i < num; i++ )
+            for ( int i = 0; i < swapCount; i++ )
             {
                 int index1 = UnityEngine.Random.Range ( 0, mCurrentPoint );
                 int index2 = UnityEngine.Random.Range ( 0, mCurrentPoint );
 
-                // Picks that land on the same slot are redrawn and do not count, so exactly num
+                // Picks that land on the same slot are redrawn and do not count, so exactly swapCount
                 // real swaps are always made. This requires mCurrentPoint to be at least 2.
                 if ( index1 == index2)
                 {
@@ -519,8 +519,7 @@ namespace cynotor
                     index2  = tmp;
                 }
 
-                Vector2 save2 = new Vector2 ( index1, index2 );
-                saveData.Add ( save2 );    
+                saveData.Add ( new Vector2 ( index1, index2 ) );    
             }
 
 
@@ -996,11 +995,11 @@ namespace cynotor
         /// </summary>
         public PuzzlePlacementData GetPlacementData ( PuzzlePlacementData place )
         {
-            int zero = mPosDataArray[0].Point.ID;
+            int start = mPosDataArray[0].Point.ID;
 
             for ( int i = 0; i < mCurrentPoint; i++ )
             {
-                int id = i + zero;
+                int id = i + start;
 
                 if ( id >= mCurrentPoint ) 
                 {

@@ -167,7 +167,7 @@ namespace cynotor
             for ( int i = 0; i < CheckNum; i++ )
             {
                 // The fixed start layout is reapplied before every trial, because Shuffle with
-                // flag true swaps from whatever layout is already present.
+                // keepLayout true swaps from whatever layout is already present.
                 EditPuzzleManager.instance.SetPlacementData ( clearPuzzleData );
                 if ( EditPuzzleManager.instance.Shuffle ( mCheckDragCount, true ) )
                 {
