@@ -29,8 +29,8 @@ namespace cynotor
         private Rect                        newBtn;
         private Rect                        saveBtn;
         private Rect                        loadBtn;
-        private Rect                        bouseiBtn;
-        private Rect                        checkBtn2;
+        private Rect                        checkBtn;
+        private Rect                        checkFixBtn;
         private Rect                        newPuzzle;
         private Rect                        countPuzzle;
         private Rect                        countPuzzleText;
@@ -63,8 +63,8 @@ namespace cynotor
             newBtn = new Rect ( 10,  20, 80, 20 );
             saveBtn = new Rect ( 170, 20, 100, 20 );
             loadBtn = new Rect ( 320, 20, 100, 20 );
-            bouseiBtn = new Rect ( 280, 40, 60, 20 );
-            checkBtn2 = new Rect ( 280, 70, 100, 20 );
+            checkBtn = new Rect ( 280, 40, 60, 20 );
+            checkFixBtn = new Rect ( 280, 70, 100, 20 );
             newPuzzle = new Rect ( 10, 80, 200, 40 );
             countPuzzle = new Rect ( 10, 150, 200, 20 );
             countPuzzleText   = new Rect ( 10, 130, 100, 20 );
@@ -113,13 +113,13 @@ namespace cynotor
             }
 
             //チェック
-            if ( GUI.Button ( bouseiBtn, "check" ) )
+            if ( GUI.Button ( checkBtn, "check" ) )
             {
                 CheckData ();
             }
 
             //固定配置からのチェック
-            if ( GUI.Button ( checkBtn2, "checkFix" ) )
+            if ( GUI.Button ( checkFixBtn, "checkFix" ) )
             {
                 CheckDataFix ();
             }
@@ -271,11 +271,11 @@ namespace cynotor
 
             // When the name is already taken, a suffix of the halved match count is added, so
             // repeat saves become _1, _2 and so on.
-            int count2 = dirInfo.GetFiles ( go.name + "*").Length / 2;               //2で割る
+            int sameNameCount = dirInfo.GetFiles ( go.name + "*").Length / 2;               //2で割る
 
-            if ( count2 > 0 )
+            if ( sameNameCount > 0 )
             {
-                go.name = go.name + "_" + count2;
+                go.name = go.name + "_" + sameNameCount;
             }
 
             prefabName     = go.name;
