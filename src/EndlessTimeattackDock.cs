@@ -20,16 +20,16 @@ namespace cynotor
 			if(GameManager.NowMode != GameManager.MODE.ISLAND) return;
 			
 			//アイランドの場合
-			IslandStageDataList idata = Resources.Load<IslandStageDataList>("cynotor/Script/IslandStageDataList");
+			IslandStageDataList stageList = Resources.Load<IslandStageDataList>("cynotor/Script/IslandStageDataList");
 			
 			// 選択してるステージを持ってくる
-			int tinum = GameManager.instance.SelectedStageNumber;
+			int stageNumber = GameManager.instance.SelectedStageNumber;
 			
 			// そのステージのデータを持ってくる
-			IslandStageDataSet tsdata = idata.GetStageData(tinum);
+			IslandStageDataSet stageData = stageList.GetStageData(stageNumber);
 			
 			// ウェーブ数を持ってくる
-			mStageLength = "/" + tsdata.WaveData.Count.ToString("00");
+			mStageLength = "/" + stageData.WaveData.Count.ToString("00");
 		}
 		
 		void Update()
