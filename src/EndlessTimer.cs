@@ -86,18 +86,18 @@ public class EndlessTimer : MonoBehaviour {
 	}
 
 	//時間をたす
-	public void AddTimer(float num)
+	public void AddTimer(float time)
 	{
-		// A negative num can end the round at once. The crystal animation matches the sign, and
+		// A negative time can end the round at once. The crystal animation matches the sign, and
 		// zero plays nothing.
-		mTime += num;
+		mTime += time;
 
 		//たす場合
-		if(num > 0.0f)
+		if(time > 0.0f)
 		{
 			CrystalBallAnim.Play("Crystal_TimeAdd");
 		}
-		else if(num < 0.0f)
+		else if(time < 0.0f)
 		{
 			CrystalBallAnim.Play("Crystal_TimeSubtract");
 		}
