@@ -36,14 +36,14 @@ namespace cynotor {
             // bare key prefix.
             string header = GetHeader();//どのヘッダか取得
 
-            List<string> name  = new List<string>();
-            List<int>    point = new List<int>();
+            List<string> names = new List<string>();
+            List<int>    scores = new List<int>();
 
             //今のランキングを読み込む
             for (int i = 0; i < mRankingMax; i++)
             {
-                name.Add( PlayerPrefs.GetString(PrefKeys.RankingName  + header + i, PlayerDefaultName) );
-                point.Add(PlayerPrefs.GetInt(   PrefKeys.RankingScore + header + i, 0) );
+                names.Add( PlayerPrefs.GetString(PrefKeys.RankingName  + header + i, PlayerDefaultName) );
+                scores.Add(PlayerPrefs.GetInt(   PrefKeys.RankingScore + header + i, 0) );
             }
 
             int order = 0;
@@ -51,10 +51,10 @@ namespace cynotor {
             {//上から順に比べる
                 // Strict comparison: a score equal to an existing entry ranks below it. A score
                 // lower than all entries is never inserted.
-                if (point[order] < score)
+                if (scores[order] < score)
                 {
-                    name.Insert(order, PlayerPrefs.GetString(PrefKeys.PlayerName, PlayerDefaultName) );  //プレイヤー名挿入
-                    point.Insert(order, score);//スコア挿入
+                    names.Insert(order, PlayerPrefs.GetString(PrefKeys.PlayerName, PlayerDefaultName) );  //プレイヤー名挿入
+                    scores.Insert(order, score);//スコア挿入
                     break;
                 }
             }
@@ -64,13 +64,13 @@ namespace cynotor {
             {
                 // Only the first mRankingMax entries are saved, so an insertion pushes the last
                 // entry out of the table.
-                PlayerPrefs.SetString(PrefKeys.RankingName  + header + i,  name[i]);
-                PlayerPrefs.SetInt(   PrefKeys.RankingScore + header + i, point[i]);
+                PlayerPrefs.SetString(PrefKeys.RankingName  + header + i,  names[i]);
+                PlayerPrefs.SetInt(   PrefKeys.RankingScore + header + i, scores[i]);
             }
 
             //解放
-            name.Clear();
-            point.Clear();
+            names.Clear();
+            scores.Clear();
 
             // order also ends at 0 when nothing was inserted and mRankingMax is 0; otherwise 0
             // means the new score took first place.
