@@ -89,7 +89,7 @@ namespace cynotor
             }
 
             // 値を取得
-            string classification = IMonoSingleton<RankingManager>.instance.GetHeader();
+            string header = IMonoSingleton<RankingManager>.instance.GetHeader();
 
             // ランキングで使う配列を用意
             int rankingMax = IMonoSingleton<RankingManager>.instance.RankingMax;
@@ -101,9 +101,9 @@ namespace cynotor
             {
                 // Keys are prefix + header + rank index, e.g. the name key ends in header + 0 for
                 // first place. A missing slot shows the default name and score 0.
-                names .Add(PlayerPrefs.GetString(PrefKeys.RankingName  + classification + i,
+                names .Add(PlayerPrefs.GetString(PrefKeys.RankingName  + header + i,
                                                  IMonoSingleton<RankingManager>.instance.PlayerDefaultName));
-                scores.Add(PlayerPrefs.GetInt   (PrefKeys.RankingScore + classification + i, 0));
+                scores.Add(PlayerPrefs.GetInt   (PrefKeys.RankingScore + header + i, 0));
             }
             
             // たどって文字列を詰める
