@@ -112,7 +112,7 @@ namespace cynotor
             for ( int i = 0; i < MAX_POINT; i++ )
             {
                 //中央プレハブのインスタンス作成
-                GameObject go = (GameObject)Instantiate ( MagicCirclePointPrefab );
+                GameObject go = Instantiate ( MagicCirclePointPrefab );
                 go.transform.parent  = transform;
                 // Points start parked at mDeadPos, off the visible circle, until CreateMagicCircle
                 // places the first mCurrentPoint of them.
@@ -127,16 +127,16 @@ namespace cynotor
                 mPointArray[i].IsCollider ( false );
 
                 //移動用座標プレハブのインスタンス作成
-                GameObject go2 = (GameObject)Instantiate ( PointPosPrefab );
-                go2.transform.parent  = transform;
-                go2.transform.position = mDeadPos;
-                go2.transform.localScale *= MagicCirclePointRate;
+                GameObject goPosData = Instantiate ( PointPosPrefab );
+                goPosData.transform.parent  = transform;
+                goPosData.transform.position = mDeadPos;
+                goPosData.transform.localScale *= MagicCirclePointRate;
 
-                mPosDataArray[i]    = go2.GetComponent<EditPointPosData> ();
+                mPosDataArray[i]    = goPosData.GetComponent<EditPointPosData> ();
                 mPosDataArray[i].ID = i;
             }
 
-            GameObject goLine = (GameObject)Instantiate ( LinePrefab );
+            GameObject goLine = Instantiate ( LinePrefab );
             goLine.transform.parent = transform;
             Vector3 pos  = Vector3.zero;
             pos.z        = 0;
@@ -223,37 +223,37 @@ namespace cynotor
         /**
         *  魔法陣の生成
         */
-        private void CreateMagicCircle ( int num = MIN_POINT )
+        private void CreateMagicCircle ( int pointCount = MIN_POINT )
         {
             // Out-of-range sizes are logged and ignored, so mCurrentPoint and the circle stay as
             // they were.
-            if ( num < MIN_POINT || num > MAX_POINT )
+            if ( pointCount < MIN_POINT || pointCount > MAX_POINT )
             {
                 Debug.LogError ( "生成：頂点数が間違っています" );
                 return;
             }
 
-            mCurrentPoint = num;
+            mCurrentPoint = pointCount;
             mLine.SetVertexCount ( mCurrentPoint + 1 );
 
             for ( int i = 0; i < mCurrentPoint; i++ )
             {
-                Vector3 dir = Vector3.zero;
+                Vector3 pos = Vector3.zero;
                 float rad  = Mathf.PI;
-                float rad2 = rad / 2.0f;
+                float startAngle = rad / 2.0f;
 
                 // The angle starts at PI/2, so point 0 sits straight above the centre and the
                 // others follow counter-clockwise. With 4 points and Radius 1, point 1 is at angle
                 // PI, which is (-1, -1.45).
-                dir.x = mCenterPos.x + Radius * Mathf.Cos ( rad2 + ( 2.0f * rad / mCurrentPoint * i ) );
-                dir.y = mCenterPos.y + Radius * Mathf.Sin ( rad2 + ( 2.0f * rad / mCurrentPoint * i ) );
+                pos.x = mCenterPos.x + Radius * Mathf.Cos ( startAngle + ( 2.0f * rad / mCurrentPoint * i ) );
+                pos.y = mCenterPos.y + Radius * Mathf.Sin ( startAngle + ( 2.0f * rad / mCurrentPoint * i ) );
 
-                mPointArray[i].transform.position = dir;
+                mPointArray[i].transform.position = pos;
                 mPointArray[i].PosID = i;
                 mPointArray[i].IsCollider ( false );
 
-                mPosDataArray[i].Pos = dir;
-                mPosDataArray[i].transform.position = dir;
+                mPosDataArray[i].Pos = pos;
+                mPosDataArray[i].transform.position = pos;
                 // After this loop slot i holds point i and every PosID equals its slot, which is
                 // the solved layout.
                 mPosDataArray[i].Point = mPointArray[i];
@@ -490,20 +490,20 @@ namespace cynotor
         /**
         *  正解以外のシャッフル
         */
-        public bool Shuffle ( int num = 3, bool flag = false )
+        public bool Shuffle ( int swapCount = 3, bool keepLayout = false )
         {
-            if ( !flag ) CreateMagicCircle ( mCurrentPoint );
+            if ( !keepLayout ) CreateMagicCircle ( mCurrentPoint );
 
             List<Vector2> saveData  = new List<Vector2> ();
 
             saveData.Clear ();
 
-            for ( int i = 0; i < num; i++ )
+            for ( int i = 0; i < swapCount; i++ )
             {
                 int index1 = UnityEngine.Random.Range ( 0, mCurrentPoint );
                 int index2 = UnityEngine.Random.Range ( 0, mCurrentPoint );
 
-                // Picks that land on the same slot are redrawn and do not count, so exactly num
+                // Picks that land on the same slot are redrawn and do not count, so exactly swapCount
                 // real swaps are always made. This requires mCurrentPoint to be at least 2.
                 if ( index1 == index2)
                 {
@@ -519,8 +519,7 @@ namespace cynotor
                     index2  = tmp;
                 }
 
-                Vector2 save2 = new Vector2 ( index1, index2 );
-                saveData.Add ( save2 );    
+                saveData.Add ( new Vector2 ( index1, index2 ) );    
             }
 
 
@@ -773,16 +772,16 @@ namespace cynotor
         */
         public Vector3 GetAnimationEndPos ( int id )
         {
-            Vector3 dir = Vector3.zero;   
+            Vector3 pos = Vector3.zero;   
             float rad  = Mathf.PI;
-            float rad2 = rad / 2.0f;
+            float startAngle = rad / 2.0f;
 
             // This uses the same angle as the circle layout at 1.5 times the radius, so the end
             // position lies radially outside slot id.
-            dir.x = mCenterPos.x + Radius * 1.5f * Mathf.Cos ( rad2 + ( 2.0f * rad / mCurrentPoint * id ) );
-            dir.y = mCenterPos.y + Radius * 1.5f * Mathf.Sin ( rad2 + ( 2.0f * rad / mCurrentPoint * id ) );
+            pos.x = mCenterPos.x + Radius * 1.5f * Mathf.Cos ( startAngle + ( 2.0f * rad / mCurrentPoint * id ) );
+            pos.y = mCenterPos.y + Radius * 1.5f * Mathf.Sin ( startAngle + ( 2.0f * rad / mCurrentPoint * id ) );
 
-            return dir;
+            return pos;
         }
 
         /**
@@ -826,16 +825,16 @@ namespace cynotor
 
             for ( int i = 0; i < mCurrentPoint; i++ )
             {
-                Vector3 dir = Vector3.zero;   
+                Vector3 pos = Vector3.zero;   
                 float rad  = Mathf.PI;
-                float rad2 = rad / 2.0f;
+                float startAngle = rad / 2.0f;
 
-                dir.x = mCenterPos.x + Radius * Mathf.Cos ( rad2 + ( 2.0f * rad / mCurrentPoint * i ) );
-                dir.y = mCenterPos.y + Radius * Mathf.Sin ( rad2 + ( 2.0f * rad / mCurrentPoint * i ) );
+                pos.x = mCenterPos.x + Radius * Mathf.Cos ( startAngle + ( 2.0f * rad / mCurrentPoint * i ) );
+                pos.y = mCenterPos.y + Radius * Mathf.Sin ( startAngle + ( 2.0f * rad / mCurrentPoint * i ) );
 
                 mPointArray[i].IsCollider ( false );
 
-                mPosDataArray[i].transform.position = dir;
+                mPosDataArray[i].transform.position = pos;
                 // PosIDs are reset to match the restored slots, so the recorded layout becomes the
                 // new baseline.
                 mPosDataArray[i].Point.PosID = i;
@@ -996,11 +995,11 @@ namespace cynotor
         /// </summary>
         public PuzzlePlacementData GetPlacementData ( PuzzlePlacementData place )
         {
-            int zero = mPosDataArray[0].Point.ID;
+            int start = mPosDataArray[0].Point.ID;
 
             for ( int i = 0; i < mCurrentPoint; i++ )
             {
-                int id = i + zero;
+                int id = i + start;
 
                 if ( id >= mCurrentPoint ) 
                 {
