@@ -103,7 +103,7 @@ namespace cynotor {
             // on later loads.
             mMode = mDefaultMode;
 
-            mIslandProgressData = (IslandProgressData)Resources.Load<IslandProgressData>("cynotor/Script/IslandProgressData");
+            mIslandProgressData = Resources.Load<IslandProgressData>("cynotor/Script/IslandProgressData");
 
             mIslandProgressData.Initialize();
 
