@@ -279,10 +279,10 @@ namespace cynotor
 			}
 
 			//モードの取得
-			ISLANDSTATE tensDate = mIslandMode.GetIslandState();
+			ISLANDSTATE islandState = mIslandMode.GetIslandState();
 			// From stage select the back action goes to area select; from area select it goes to
 			// the title.
-			switch(tensDate)
+			switch(islandState)
 			{
 			//ステージセレクトモードの時はエリアセレクトに
 			case ISLANDSTATE.STAGE_SELECT_FRAME:
