@@ -135,9 +135,9 @@ namespace cynotor
                     // over after release.
                     mButton.transform.localScale -= pushScale;
 				//色を変更
-				 Color tmpcc =  mButton.gameObject.GetComponent<SpriteRenderer>().color;
-				 tmpcc.a = pushAlpha;
-				 sRenderer.color = tmpcc;
+				 Color pressedColor =  mButton.gameObject.GetComponent<SpriteRenderer>().color;
+				 pressedColor.a = pushAlpha;
+				 sRenderer.color = pressedColor;
                      break;
                 case TYPE.SPRITE:
                     sRenderer.sprite = pushOnSprite;
