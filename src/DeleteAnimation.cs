@@ -84,9 +84,7 @@ namespace cynotor
 				transform.localScale = vecscale;
 
 				//グラデーションを設定
-				Color c = new Color();
-				c = Gradation.Evaluate(rate);
-				mRender.color = c;
+				mRender.color = Gradation.Evaluate(rate);
 			}
 			else
 			{
