@@ -414,11 +414,11 @@ namespace cynotor
         }
 
         // アプリ復帰時は強制的にポーズする
-        void OnApplicationPause(bool flag)
+        void OnApplicationPause(bool paused)
         {
             // Called with false on resume from background; forces the pause window when the game
             // comes back.
-            if (flag == false)
+            if (paused == false)
             {
                 ForceSetPauseWindow();
             }
