@@ -403,7 +403,7 @@ namespace cynotor
             mObjectConfirm          .SetActive(false);
             
             // 子オブジェクトを、コンポーネントスタックに移動しておく
-            for (int i = 0, num = transform.childCount; i < num; ++i)
+            for (int i = 0, childCount = transform.childCount; i < childCount; ++i)
             {
                 // Each move takes the first child away, so the next one is first in turn.
                 transform.GetChild(0)
