@@ -22,10 +22,10 @@ namespace cynotor
             mInputField.characterValidation = InputField.CharacterValidation.Alphanumeric;
         }
 
-        public void CheckPlayerName(string name)
+        public void CheckPlayerName(string enteredName)
         {
             // 半角英数のみにする
-            string checkedName = Regex.Replace(name, @"[^a-zA-Z0-9 ]", string.Empty);
+            string checkedName = Regex.Replace(enteredName, @"[^a-zA-Z0-9 ]", string.Empty);
             // 名前が空の場合は、デフォルト名をつける
             if (checkedName == string.Empty)
             {
