@@ -149,12 +149,12 @@ namespace cynotor {
         }
         // index から　LayerMask.LayerToName()の値を取得
         public string getLayerMaskName(int index){
-            string str = LayerMask.LayerToName(index);
+            string layerName = LayerMask.LayerToName(index);
             // NullReferenceExceptionが発生する値
-            if(str == string.Empty){
+            if(layerName == string.Empty){
                 return null;
             }
-            return str;
+            return layerName;
         }
 
         #endregion
