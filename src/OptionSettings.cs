@@ -25,7 +25,7 @@ namespace cynotor
         [Header("BGMがOffのときのスプライト")]
         private Sprite mSpriteBGMOff = null;
 
-        private int mBGMStatus = 0;
+        private int mBGMStatus = PrefKeys.IntFalse;
 
         [SerializeField]
         [Header("SEボタン")]
@@ -39,7 +39,7 @@ namespace cynotor
         [Header("SEがOffのときのスプライト")]
         private Sprite mSpriteSEOff = null;
 
-        private int mSEStatus = 0;
+        private int mSEStatus = PrefKeys.IntFalse;
 
         public void InitializeOption()
         {
