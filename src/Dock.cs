@@ -305,9 +305,9 @@ namespace cynotor
 		}
 
 		//フィルター
-		public void GUIFiltering(bool flag)
+		public void GUIFiltering(bool active)
 		{
-			mOverlayFilter.SetActive(flag);
+			mOverlayFilter.SetActive(active);
 		}
 
 		//レビューを送る or 送らないで選んでいる最中シーンチェンジした場合、動いているアニメーションを停止
