@@ -279,10 +279,10 @@ namespace cynotor
 			}
 
 			//モードの取得
-			ISLANDSTATE tensDate = mIslandMode.GetIslandState();
+			ISLANDSTATE islandState = mIslandMode.GetIslandState();
 			// From stage select the back action goes to area select; from area select it goes to
 			// the title.
-			switch(tensDate)
+			switch(islandState)
 			{
 			//ステージセレクトモードの時はエリアセレクトに
 			case ISLANDSTATE.STAGE_SELECT_FRAME:
@@ -305,9 +305,9 @@ namespace cynotor
 		}
 
 		//フィルター
-		public void GUIFiltering(bool flag)
+		public void GUIFiltering(bool active)
 		{
-			mOverlayFilter.SetActive(flag);
+			mOverlayFilter.SetActive(active);
 		}
 
 		//レビューを送る or 送らないで選んでいる最中シーンチェンジした場合、動いているアニメーションを停止
