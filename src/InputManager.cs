@@ -929,9 +929,9 @@ namespace cynotor
                     crd.x = tap.x;
                     crd.y = tap.y;
 
-                    Collider2D dummy = Physics2D.OverlapPoint(crd, mask);
+                    Collider2D hit = Physics2D.OverlapPoint(crd, mask);
 
-                    if (object.Equals(dummy, buttonCollider))
+                    if (object.Equals(hit, buttonCollider))
                     {
                         return i;
                     }
@@ -966,9 +966,9 @@ namespace cynotor
                     crd.x = tap.x;
                     crd.y = tap.y;
 
-                    Collider2D dummy = Physics2D.OverlapPoint(crd);
+                    Collider2D hit = Physics2D.OverlapPoint(crd);
 
-                    if (object.Equals(dummy, buttonCollider))
+                    if (object.Equals(hit, buttonCollider))
                     {
                         return i;
                     }
@@ -1002,9 +1002,9 @@ namespace cynotor
                     crd.x = tap.x;
                     crd.y = tap.y;
 
-                    Collider2D dummy = Physics2D.OverlapPoint(crd, mask);
+                    Collider2D hit = Physics2D.OverlapPoint(crd, mask);
 
-                    if (object.Equals(dummy, buttonCollider))
+                    if (object.Equals(hit, buttonCollider))
                     {
                         return i;
                     }
@@ -1036,9 +1036,9 @@ namespace cynotor
                     crd.x = tap.x;
                     crd.y = tap.y;
 
-                    Collider2D dummy = Physics2D.OverlapPoint(crd);
+                    Collider2D hit = Physics2D.OverlapPoint(crd);
 
-                    if (object.Equals(dummy, buttonCollider))
+                    if (object.Equals(hit, buttonCollider))
                     {
                         return i;
                     }
@@ -1072,9 +1072,9 @@ namespace cynotor
                 crd.x = tap.x;
                 crd.y = tap.y;
 
-                Collider2D dummy = Physics2D.OverlapPoint(crd, mask);
+                Collider2D hit = Physics2D.OverlapPoint(crd, mask);
 
-                if (object.Equals(dummy, buttonCollider))
+                if (object.Equals(hit, buttonCollider))
                 {
                     return true;
                 }
@@ -1106,9 +1106,9 @@ namespace cynotor
                 crd.x = tap.x;
                 crd.y = tap.y;
 
-                Collider2D dummy = Physics2D.OverlapPoint(crd);
+                Collider2D hit = Physics2D.OverlapPoint(crd);
 
-                if (object.Equals(dummy, buttonCollider))
+                if (object.Equals(hit, buttonCollider))
                 {
                     return true;
                 }
@@ -1139,9 +1139,9 @@ namespace cynotor
                 crd.x = tap.x;
                 crd.y = tap.y;
 
-                Collider2D dummy = Physics2D.OverlapPoint(crd, mask);
+                Collider2D hit = Physics2D.OverlapPoint(crd, mask);
 
-                if (object.Equals(dummy, buttonCollider))
+                if (object.Equals(hit, buttonCollider))
                 {
                     return true;
                 }
@@ -1172,9 +1172,9 @@ namespace cynotor
                 crd.x = tap.x;
                 crd.y = tap.y;
 
-                Collider2D dummy = Physics2D.OverlapPoint(crd);
+                Collider2D hit = Physics2D.OverlapPoint(crd);
 
-                if (object.Equals(dummy, buttonCollider))
+                if (object.Equals(hit, buttonCollider))
                 {
                     return true;
                 }
