@@ -267,8 +267,7 @@ namespace cynotor
             // 入力の数と同じだけインスタンスを作る
             for (int i = 0; i < this.MAX_INPUT; i++)
             {
-                TapStatus ts = new TapStatus();
-                mTap.Add(i, ts);
+                mTap.Add(i, new TapStatus());
             }
         }
 
