@@ -785,7 +785,7 @@ namespace cynotor
         /// </summary>
         public TapInfo[] getTouches(bool useLockedFinger = false)
         {
-            List<TapInfo> tl_list = new List<TapInfo>();
+            List<TapInfo> taps = new List<TapInfo>();
 
             for (int i = 0; i < MAX_INPUT; i++)
             {
@@ -796,13 +796,13 @@ namespace cynotor
 
                 if (mTap[i].status != InputStatus.disable && mTap[i].status != InputStatus.up)
                 {
-                    TapInfo to = new TapInfo();
-                    to.position = mTap[i].position;
-                    to.fingerID = i;
-                    tl_list.Add(to);
+                    TapInfo tap = new TapInfo();
+                    tap.position = mTap[i].position;
+                    tap.fingerID = i;
+                    taps.Add(tap);
                 }
             }
-            return tl_list.ToArray();
+            return taps.ToArray();
         }
 
         
@@ -811,7 +811,7 @@ namespace cynotor
         /// </summary>
         public TapInfo[] getTouches(InputStatus stat, bool useLockedFinger = false)
         {
-            List<TapInfo> tl_list = new List<TapInfo>();
+            List<TapInfo> taps = new List<TapInfo>();
 
             for (int i = 0; i < MAX_INPUT; i++)
             {
@@ -822,13 +822,13 @@ namespace cynotor
 
                 if (mTap[i].status == stat)
                 {
-                    TapInfo to = new TapInfo();
-                    to.position = mTap[i].position;
-                    to.fingerID = i;
-                    tl_list.Add(to);
+                    TapInfo tap = new TapInfo();
+                    tap.position = mTap[i].position;
+                    tap.fingerID = i;
+                    taps.Add(tap);
                 }
             }
-            return tl_list.ToArray();
+            return taps.ToArray();
 
         }
 
