@@ -432,15 +432,15 @@ namespace cynotor
                     }
 
                     // 移動量を演算する
-                    Vector2 vec = mTap[i].position - mTap[i].oldPosition[mTap[i].oldPosition.Length-1];
+                    Vector2 movement = mTap[i].position - mTap[i].oldPosition[mTap[i].oldPosition.Length-1];
 
                     // しきい値以上で判定
-                    if (vec.magnitude >= FlickThreshold)
+                    if (movement.magnitude >= FlickThreshold)
                     {
                         mIsFlicked = true;
-                        if (Mathf.Abs(vec.y) > Mathf.Abs(vec.x))
+                        if (Mathf.Abs(movement.y) > Mathf.Abs(movement.x))
                         {
-                            if (vec.y > 0)
+                            if (movement.y > 0)
                             {
                                 mTap[i].flickStatus = FlickStatus.up;
                             }
@@ -451,7 +451,7 @@ namespace cynotor
                         }
                         else
                         {
-                            if (vec.x > 0)
+                            if (movement.x > 0)
                             {
                                 mTap[i].flickStatus = FlickStatus.right;
                             }
@@ -673,9 +673,9 @@ namespace cynotor
                     return;
                 }
 
-                Vector2 vec = mTap[mGestureFinger].position - mGestureStartPosition;
+                Vector2 movement = mTap[mGestureFinger].position - mGestureStartPosition;
 
-                if (vec.magnitude >= mGestureThreshold)
+                if (movement.magnitude >= mGestureThreshold)
                 {
                     // The base point moves even when the direction repeats and nothing is
                     // appended. Each 20-pixel step is therefore judged against the previous step,
@@ -684,10 +684,10 @@ namespace cynotor
                     mGestureStartPosition = mTap[mGestureFinger].position;
 
                     // When |x| equals |y|, the vertical branch wins, unlike the flick test.
-                    if (Mathf.Abs(vec.x) > Mathf.Abs(vec.y))
+                    if (Mathf.Abs(movement.x) > Mathf.Abs(movement.y))
                     {
                         // 左方向
-                        if (vec.x < 0)
+                        if (movement.x < 0)
                         {
                             if (mLastGesture == GestureStatus.left)
                             {
@@ -712,7 +712,7 @@ namespace cynotor
                     else
                     {
                         // 下方向
-                        if (vec.y < 0)
+                        if (movement.y < 0)
                         {
                             if (mLastGesture == GestureStatus.down)
                             {
