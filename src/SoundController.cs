@@ -40,10 +40,10 @@ namespace cynotor {
         /// </summary>
         public void ResetFade(string name)
         {
-            SoundPlayer pl = GetSoundPlayer( name );
+            SoundPlayer player = GetSoundPlayer( name );
 
-            if (pl.IsFade()) {
-                pl.Stop();
+            if (player.IsFade()) {
+                player.Stop();
             }
         }
 
@@ -65,26 +65,26 @@ namespace cynotor {
 
         public void SetContinue(string name)
         {
-            SoundPlayer pl = GetSoundPlayer(name);
+            SoundPlayer player = GetSoundPlayer(name);
 
-            if(pl != null)
-                pl.SetContinue();
+            if(player != null)
+                player.SetContinue();
         }
 
         public void ResetContinue(string name)
         {
-            SoundPlayer pl = GetSoundPlayer(name);
+            SoundPlayer player = GetSoundPlayer(name);
 
-            if (pl != null)
-                pl.InitializeContinuePoint();
+            if (player != null)
+                player.InitializeContinuePoint();
         }
 
         public void SetEnableContinue(string name)
         {
-            SoundPlayer pl = GetSoundPlayer(name);
+            SoundPlayer player = GetSoundPlayer(name);
 
-            if (pl != null)
-                pl.isContinue = true;
+            if (player != null)
+                player.isContinue = true;
         }
         
         public void ResetAllContinue()
