@@ -97,8 +97,8 @@ public class DebugLogManager : MonoBehaviour
 	/// <summary>
 	/// メッセージ削除メソッド
 	/// </summary>
-	/// <param name="num">Number.削除メッセージ数</param>
-	public void DeleteMessage( int num )
+	/// <param name="count">Number.削除メッセージ数</param>
+	public void DeleteMessage( int count )
 	{
 	}
 
