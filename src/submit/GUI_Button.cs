@@ -48,13 +48,13 @@ public class GUI_Button : MonoBehaviour {
             Vector3 touchPosition = GUICamera.ScreenToWorldPoint(Input.mousePosition);
 
             // 現在レイヤー上に存在してるボタンを全て取得
-            Collider2D[] hitCollider = Physics2D.OverlapPointAll(touchPosition);
+            Collider2D[] hitColliders = Physics2D.OverlapPointAll(touchPosition);
 
             // 取得した全オブジェクトから、自身のオブジェクト名と一致するオブジェクトを取得
-            foreach ( Collider2D n in hitCollider ) {
+            foreach ( Collider2D hit in hitColliders ) {
                 // Matching is by object name, so two buttons with the same name both take the hit.
-                if (n.name == gameObject.name) {
-                    mGotButton = n;
+                if (hit.name == gameObject.name) {
+                    mGotButton = hit;
                 }
             }
 
