@@ -38,7 +38,7 @@ public class PopupWindow : MonoBehaviour
     public static PopupWindow Instance{
         get{
             if(mInstance == null){
-                mInstance = GameObject.FindObjectOfType<PopupWindow>() as PopupWindow;
+                mInstance = GameObject.FindObjectOfType<PopupWindow>();
             }
             return mInstance;
         }

@@ -39,7 +39,7 @@ public static class SceneManager {
                 fadeObj = Object.Instantiate(Resources.Load("submit/Prefabs/SUB_Fade"))
                     as GameObject;
             }
-            mFade = fadeObj.GetComponentInChildren<Fade>() as Fade;
+            mFade = fadeObj.GetComponentInChildren<Fade>();
         }
     }
 }
