@@ -158,8 +158,8 @@ public class PopupWindow : MonoBehaviour
             }
         }
         if (!mIsPopup) return;
-        PopupUtility.RESULT state = PopupUtility.getResult();
-        switch ((int)state)
+        PopupUtility.RESULT result = PopupUtility.getResult();
+        switch ((int)result)
         {
             // 選択されていない。既にポップアップが表示されている場合は、入力を受け付けない
             // ただし、ポップアップ表示中にゲームから出た場合、ポップアップが表示された
