@@ -49,7 +49,7 @@ public class PopupWindow : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // The version stub returns 10, so the iOS 6 texts are never selected.
+        // GetiOSVersion returns 10, so the iOS 6 texts are never selected.
         if (GetiOSVersion() < 7.0f)
         {
             title = UrlToReview.ios6Title;
