@@ -267,8 +267,7 @@ namespace cynotor
             // 入力の数と同じだけインスタンスを作る
             for (int i = 0; i < this.MAX_INPUT; i++)
             {
-                TapStatus ts = new TapStatus();
-                mTap.Add(i, ts);
+                mTap.Add(i, new TapStatus());
             }
         }
 
@@ -433,15 +432,15 @@ namespace cynotor
                     }
 
                     // 移動量を演算する
-                    Vector2 vec = mTap[i].position - mTap[i].oldPosition[mTap[i].oldPosition.Length-1];
+                    Vector2 movement = mTap[i].position - mTap[i].oldPosition[mTap[i].oldPosition.Length-1];
 
                     // しきい値以上で判定
-                    if (vec.magnitude >= FlickThreshold)
+                    if (movement.magnitude >= FlickThreshold)
                     {
                         mIsFlicked = true;
-                        if (Mathf.Abs(vec.y) > Mathf.Abs(vec.x))
+                        if (Mathf.Abs(movement.y) > Mathf.Abs(movement.x))
                         {
-                            if (vec.y > 0)
+                            if (movement.y > 0)
                             {
                                 mTap[i].flickStatus = FlickStatus.up;
                             }
@@ -452,7 +451,7 @@ namespace cynotor
                         }
                         else
                         {
-                            if (vec.x > 0)
+                            if (movement.x > 0)
                             {
                                 mTap[i].flickStatus = FlickStatus.right;
                             }
@@ -674,9 +673,9 @@ namespace cynotor
                     return;
                 }
 
-                Vector2 vec = mTap[mGestureFinger].position - mGestureStartPosition;
+                Vector2 movement = mTap[mGestureFinger].position - mGestureStartPosition;
 
-                if (vec.magnitude >= mGestureThreshold)
+                if (movement.magnitude >= mGestureThreshold)
                 {
                     // The base point moves even when the direction repeats and nothing is
                     // appended. Each 20-pixel step is therefore judged against the previous step,
@@ -685,10 +684,10 @@ namespace cynotor
                     mGestureStartPosition = mTap[mGestureFinger].position;
 
                     // When |x| equals |y|, the vertical branch wins, unlike the flick test.
-                    if (Mathf.Abs(vec.x) > Mathf.Abs(vec.y))
+                    if (Mathf.Abs(movement.x) > Mathf.Abs(movement.y))
                     {
                         // 左方向
-                        if (vec.x < 0)
+                        if (movement.x < 0)
                         {
                             if (mLastGesture == GestureStatus.left)
                             {
@@ -713,7 +712,7 @@ namespace cynotor
                     else
                     {
                         // 下方向
-                        if (vec.y < 0)
+                        if (movement.y < 0)
                         {
                             if (mLastGesture == GestureStatus.down)
                             {
@@ -786,7 +785,7 @@ namespace cynotor
         /// </summary>
         public TapInfo[] getTouches(bool useLockedFinger = false)
         {
-            List<TapInfo> tl_list = new List<TapInfo>();
+            List<TapInfo> taps = new List<TapInfo>();
 
             for (int i = 0; i < MAX_INPUT; i++)
             {
@@ -797,13 +796,13 @@ namespace cynotor
 
                 if (mTap[i].status != InputStatus.disable && mTap[i].status != InputStatus.up)
                 {
-                    TapInfo to = new TapInfo();
-                    to.position = mTap[i].position;
-                    to.fingerID = i;
-                    tl_list.Add(to);
+                    TapInfo tap = new TapInfo();
+                    tap.position = mTap[i].position;
+                    tap.fingerID = i;
+                    taps.Add(tap);
                 }
             }
-            return tl_list.ToArray();
+            return taps.ToArray();
         }
 
         
@@ -812,7 +811,7 @@ namespace cynotor
         /// </summary>
         public TapInfo[] getTouches(InputStatus stat, bool useLockedFinger = false)
         {
-            List<TapInfo> tl_list = new List<TapInfo>();
+            List<TapInfo> taps = new List<TapInfo>();
 
             for (int i = 0; i < MAX_INPUT; i++)
             {
@@ -823,13 +822,13 @@ namespace cynotor
 
                 if (mTap[i].status == stat)
                 {
-                    TapInfo to = new TapInfo();
-                    to.position = mTap[i].position;
-                    to.fingerID = i;
-                    tl_list.Add(to);
+                    TapInfo tap = new TapInfo();
+                    tap.position = mTap[i].position;
+                    tap.fingerID = i;
+                    taps.Add(tap);
                 }
             }
-            return tl_list.ToArray();
+            return taps.ToArray();
 
         }
 
@@ -929,9 +928,9 @@ namespace cynotor
                     crd.x = tap.x;
                     crd.y = tap.y;
 
-                    Collider2D dummy = Physics2D.OverlapPoint(crd, mask);
+                    Collider2D hit = Physics2D.OverlapPoint(crd, mask);
 
-                    if (object.Equals(dummy, buttonCollider))
+                    if (object.Equals(hit, buttonCollider))
                     {
                         return i;
                     }
@@ -966,9 +965,9 @@ namespace cynotor
                     crd.x = tap.x;
                     crd.y = tap.y;
 
-                    Collider2D dummy = Physics2D.OverlapPoint(crd);
+                    Collider2D hit = Physics2D.OverlapPoint(crd);
 
-                    if (object.Equals(dummy, buttonCollider))
+                    if (object.Equals(hit, buttonCollider))
                     {
                         return i;
                     }
@@ -1002,9 +1001,9 @@ namespace cynotor
                     crd.x = tap.x;
                     crd.y = tap.y;
 
-                    Collider2D dummy = Physics2D.OverlapPoint(crd, mask);
+                    Collider2D hit = Physics2D.OverlapPoint(crd, mask);
 
-                    if (object.Equals(dummy, buttonCollider))
+                    if (object.Equals(hit, buttonCollider))
                     {
                         return i;
                     }
@@ -1036,9 +1035,9 @@ namespace cynotor
                     crd.x = tap.x;
                     crd.y = tap.y;
 
-                    Collider2D dummy = Physics2D.OverlapPoint(crd);
+                    Collider2D hit = Physics2D.OverlapPoint(crd);
 
-                    if (object.Equals(dummy, buttonCollider))
+                    if (object.Equals(hit, buttonCollider))
                     {
                         return i;
                     }
@@ -1072,9 +1071,9 @@ namespace cynotor
                 crd.x = tap.x;
                 crd.y = tap.y;
 
-                Collider2D dummy = Physics2D.OverlapPoint(crd, mask);
+                Collider2D hit = Physics2D.OverlapPoint(crd, mask);
 
-                if (object.Equals(dummy, buttonCollider))
+                if (object.Equals(hit, buttonCollider))
                 {
                     return true;
                 }
@@ -1106,9 +1105,9 @@ namespace cynotor
                 crd.x = tap.x;
                 crd.y = tap.y;
 
-                Collider2D dummy = Physics2D.OverlapPoint(crd);
+                Collider2D hit = Physics2D.OverlapPoint(crd);
 
-                if (object.Equals(dummy, buttonCollider))
+                if (object.Equals(hit, buttonCollider))
                 {
                     return true;
                 }
@@ -1139,9 +1138,9 @@ namespace cynotor
                 crd.x = tap.x;
                 crd.y = tap.y;
 
-                Collider2D dummy = Physics2D.OverlapPoint(crd, mask);
+                Collider2D hit = Physics2D.OverlapPoint(crd, mask);
 
-                if (object.Equals(dummy, buttonCollider))
+                if (object.Equals(hit, buttonCollider))
                 {
                     return true;
                 }
@@ -1172,9 +1171,9 @@ namespace cynotor
                 crd.x = tap.x;
                 crd.y = tap.y;
 
-                Collider2D dummy = Physics2D.OverlapPoint(crd);
+                Collider2D hit = Physics2D.OverlapPoint(crd);
 
-                if (object.Equals(dummy, buttonCollider))
+                if (object.Equals(hit, buttonCollider))
                 {
                     return true;
                 }

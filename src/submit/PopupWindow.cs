@@ -38,7 +38,7 @@ public class PopupWindow : MonoBehaviour
     public static PopupWindow Instance{
         get{
             if(mInstance == null){
-                mInstance = GameObject.FindObjectOfType<PopupWindow>() as PopupWindow;
+                mInstance = GameObject.FindObjectOfType<PopupWindow>();
             }
             return mInstance;
         }
@@ -49,7 +49,7 @@ public class PopupWindow : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // The version stub returns 10, so the iOS 6 texts are never selected.
+        // GetiOSVersion returns 10, so the iOS 6 texts are never selected.
         if (GetiOSVersion() < 7.0f)
         {
             title = UrlToReview.ios6Title;
@@ -158,8 +158,8 @@ public class PopupWindow : MonoBehaviour
             }
         }
         if (!mIsPopup) return;
-        PopupUtility.RESULT state = PopupUtility.getResult();
-        switch ((int)state)
+        PopupUtility.RESULT result = PopupUtility.getResult();
+        switch ((int)result)
         {
             // 選択されていない。既にポップアップが表示されている場合は、入力を受け付けない
             // ただし、ポップアップ表示中にゲームから出た場合、ポップアップが表示された
