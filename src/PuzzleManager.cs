@@ -119,7 +119,7 @@ namespace cynotor
             mPosDataArray = new PointPosData[MAX_POINT];
             // Exactly four effects are made. MagicEffect must hold at least four prefabs, and
             // eMagic values 0 to 3 index this array.
-            mMagicAnimArray = new Animator[4];
+            mMagicAnimArray = new Animator[(int)eMagic.ENUM_MAX];
 
             mStatePuzzle = FindObjectOfType<StatePuzzle>();
 
@@ -146,7 +146,7 @@ namespace cynotor
                 mPosDataArray[i].ID = i;
             }
 
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < (int)eMagic.ENUM_MAX; ++i)
             {
                 GameObject magicEffect = Instantiate(MagicEffect[i]) as GameObject;
                 magicEffect.transform.parent = transform;
@@ -1177,7 +1177,7 @@ namespace cynotor
             {
                 // Range with ints excludes the upper bound, giving 0 to 3, one for each effect
                 // made in Awake.
-                mMagicKind = (eMagic)UnityEngine.Random.Range(0, 4);
+                mMagicKind = (eMagic)UnityEngine.Random.Range(0, (int)eMagic.ENUM_MAX);
             }
 
             return mMagicKind;
