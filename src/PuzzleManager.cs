@@ -449,53 +449,53 @@ namespace cynotor
                 DebugLogManager.I.AddError("正解と頂点数が違います");
             }
 
-            bool returnFlag = false;
-            bool flag = false;
+            bool isMatch = false;
+            bool isMismatch = false;
             // 順回転
             for (int i = 0; i < mCurrentPoint; ++i)
             {
                 // Ball IDs wrap, e.g. with 5 points and zeroID 3: 3, 4, 0, 1, 2.
-                int tmpID = zeroID + i;
-                if (tmpID > mCurrentPoint - 1)
+                int ballID = zeroID + i;
+                if (ballID > mCurrentPoint - 1)
                 {
-                    tmpID -= mCurrentPoint;
+                    ballID -= mCurrentPoint;
                 }
 
-                if (mPointArray[tmpID].PosID != mClearData.PlaceList[i])
+                if (mPointArray[ballID].PosID != mClearData.PlaceList[i])
                 {
-                    flag = true;
+                    isMismatch = true;
                     break;
                 }
             }
 
-            if (!flag)
+            if (!isMismatch)
             {
-                returnFlag = true;
+                isMatch = true;
             }
 
-            flag = false;
+            isMismatch = false;
             // 左回転
             for (int i = 0; i < mCurrentPoint; ++i)
             {
-                int tmpID = zeroID - i;
-                if (tmpID < 0)
+                int ballID = zeroID - i;
+                if (ballID < 0)
                 {
-                    tmpID += mCurrentPoint;
+                    ballID += mCurrentPoint;
                 }
 
-                if (mPointArray[tmpID].PosID != mClearData.PlaceList[i])
+                if (mPointArray[ballID].PosID != mClearData.PlaceList[i])
                 {
-                    flag = true;
+                    isMismatch = true;
                     break;
                 }
             }
 
-            if (!flag)
+            if (!isMismatch)
             {
-                returnFlag = true;
+                isMatch = true;
             }
 
-            return returnFlag;
+            return isMatch;
         }
 
         /// <summary>
