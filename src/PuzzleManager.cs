@@ -585,11 +585,11 @@ namespace cynotor
         /// <summary>
         /// シャッフル
         /// </summary>
-        public void Shuffle(int num = 3)
+        public void Shuffle(int swapCount = 3)
         {
             // Zero swaps leaves the circle untouched, and mDragCount and the last question are not
             // reset.
-            if (num == 0)
+            if (swapCount == 0)
             {
                 return;
             }
@@ -599,11 +599,11 @@ namespace cynotor
             chkSetAngle.Clear();
 
             // add選ぶ、先ほど選んだのは選ばない
-            List<Vector2> addNumber = new List<Vector2>();
-            addNumber.Clear();
+            List<Vector2> swapPairs = new List<Vector2>();
+            swapPairs.Clear();
 
             // 乱数の取得
-            for (int i = 0; i < num; ++i)
+            for (int i = 0; i < swapCount; ++i)
             {
                 // ランダム
                 int first = UnityEngine.Random.Range(0, mCurrentPoint);
@@ -631,16 +631,16 @@ namespace cynotor
                 angle %= Mathf.PI;
 
                 // 同じ方向だった場合やり直し
-                bool flag = false;
+                bool isSameAngle = false;
                 for (int j = 0; j < chkSetAngle.Count; ++j)
                 {
                     if (chkSetAngle[j] > angle - 0.1f && chkSetAngle[j] < angle + 0.1f)
                     {
-                        flag = true;
+                        isSameAngle = true;
                     }
                 }
 
-                if (flag)
+                if (isSameAngle)
                 {
                     i--;
                     continue;
@@ -650,145 +650,144 @@ namespace cynotor
                 chkSetAngle.Add(angle);
 
                 // 2つの要素を用意
-                Vector2 vec = new Vector2((float)first, (float)second);
-                addNumber.Add(vec);
+                swapPairs.Add(new Vector2(first, second));
             }
 
             // 仮で交換後の座標妥当かを見て、二つ消えないかもチェック
-            List<int> per = new List<int>();
-            per.Clear();
+            List<int> seenSlots = new List<int>();
+            seenSlots.Clear();
 
             // 生存カウント用
-            int isLive = 0;
+            int repeatCount = 0;
 
             // ちゃんとランダムかのチェック
-            for (int i = 0; i < addNumber.Count; ++i)
+            for (int i = 0; i < swapPairs.Count; ++i)
             {
-                bool flag = true;
-                int check1 = (int)addNumber[i].x;
-                for (int j = 0; j < per.Count; ++j)
+                bool isNew = true;
+                int slot = (int)swapPairs[i].x;
+                for (int j = 0; j < seenSlots.Count; ++j)
                 {
-                    if (per[j] == check1)
+                    if (seenSlots[j] == slot)
                     {
-                        per.RemoveAt(j);
-                        isLive++;
-                        flag = false;
+                        seenSlots.RemoveAt(j);
+                        repeatCount++;
+                        isNew = false;
                     }
                 }
-                if (flag)
+                if (isNew)
                 {
-                    per.Add(check1);
+                    seenSlots.Add(slot);
                 }
 
-                flag = true;
-                check1 = (int)addNumber[i].y;
-                for (int j = 0; j < per.Count; ++j)
+                isNew = true;
+                slot = (int)swapPairs[i].y;
+                for (int j = 0; j < seenSlots.Count; ++j)
                 {
-                    if (per[j] == check1)
+                    if (seenSlots[j] == slot)
                     {
-                        per.RemoveAt(j);
-                        isLive++;
-                        flag = false;
+                        seenSlots.RemoveAt(j);
+                        repeatCount++;
+                        isNew = false;
                     }
                 }
-                if (flag)
+                if (isNew)
                 {
-                    per.Add(check1);
+                    seenSlots.Add(slot);
                 }
             }
 
             // 二つ一致があったらかつ、3つ消失してない
-            if (isLive >= 3)
+            if (repeatCount >= 3)
             {
-                Shuffle(num);
+                Shuffle(swapCount);
                 return;
             }
-            else if (isLive >= 2)
+            else if (repeatCount >= 2)
             {
-                bool isZero = false;
-                for (int i = 0; i < addNumber.Count; ++i)
+                bool hasNeighbourSwap = false;
+                for (int i = 0; i < swapPairs.Count; ++i)
                 {
-                    int dif = DifMin((int)addNumber[i].x, (int)addNumber[i].y);
+                    int dif = DifMin((int)swapPairs[i].x, (int)swapPairs[i].y);
                     if (dif == 1)
                     {
-                        isZero = true;
+                        hasNeighbourSwap = true;
                     }
                 }
-                if (isZero)
+                if (hasNeighbourSwap)
                 {
-                    Shuffle(num);
+                    Shuffle(swapCount);
                     return;
                 }
             }
 
             // Hexagon-only filter. A draw where every swap joins non-neighbouring slots is
             // rejected, and so is one where exactly two slots are repeated. Here repeats are
-            // counted without removing them from per.
+            // counted without removing them from seenSlots.
             if (mCurrentPoint == 6)
             {
                 int counter = 0;
-                for (int i = 0; i < addNumber.Count; ++i)
+                for (int i = 0; i < swapPairs.Count; ++i)
                 {
-                    int dif = DifMin((int)addNumber[i].x, (int)addNumber[i].y);
+                    int dif = DifMin((int)swapPairs[i].x, (int)swapPairs[i].y);
                     if (dif >= 2)
                     {
                         counter++;
                     }
                 }
-                if (counter == addNumber.Count)
+                if (counter == swapPairs.Count)
                 {
-                    Shuffle(num);
+                    Shuffle(swapCount);
                     return;
                 }
 
                 // 6角形で専用処理
-                per.Clear();
-                isLive = 0;
+                seenSlots.Clear();
+                repeatCount = 0;
 
                 // ちゃんとランダムかのチェック
-                for (int i = 0; i < addNumber.Count; ++i)
+                for (int i = 0; i < swapPairs.Count; ++i)
                 {
-                    bool flag = true;
-                    int check1 = (int)addNumber[i].x;
-                    for (int j = 0; j < per.Count; ++j)
+                    bool isNew = true;
+                    int slot = (int)swapPairs[i].x;
+                    for (int j = 0; j < seenSlots.Count; ++j)
                     {
-                        if (per[j] == check1)
+                        if (seenSlots[j] == slot)
                         {
-                            isLive++;
-                            flag = false;
+                            repeatCount++;
+                            isNew = false;
                         }
                     }
-                    if (flag)
+                    if (isNew)
                     {
-                        per.Add(check1);
+                        seenSlots.Add(slot);
                     }
 
-                    flag = true;
-                    check1 = (int)addNumber[i].y;
-                    for (int j = 0; j < per.Count; ++j)
+                    isNew = true;
+                    slot = (int)swapPairs[i].y;
+                    for (int j = 0; j < seenSlots.Count; ++j)
                     {
-                        if (per[j] == check1)
+                        if (seenSlots[j] == slot)
                         {
-                            isLive++;
-                            flag = false;
+                            repeatCount++;
+                            isNew = false;
                         }
                     }
-                    if (flag)
+                    if (isNew)
                     {
-                        per.Add(check1);
+                        seenSlots.Add(slot);
                     }
                 }
-                if (isLive == 2)
+                if (repeatCount == 2)
                 {
-                    Shuffle(num);
+                    Shuffle(swapCount);
                     return;
                 }
             }
 
             // 仮で座標を交換
-            for (int i = 0; i < addNumber.Count; ++i)
+            for (int i = 0; i < swapPairs.Count; ++i)
             {
-                TmpChangePoint((int)addNumber[i].x, (int)addNumber[i].y);
+                TmpChangePoint((int)swapPairs[i].x, (int)swapPairs[i].y);
             }
 
             // 同じ順序にならない様にする
@@ -807,28 +806,28 @@ namespace cynotor
             }
             magicPoint.DifArray.Sort();
 
-            bool pFlag = true;
+            bool isNewShape = true;
             // A shape whose signature matches one already used this run is rejected, unless there
             // is no history yet or this is level 0.
             for (int i = 0; i < mOldMagicCirclePoint.Count; ++i)
             {
-                bool flag = false;
+                bool isDifferent = false;
                 for (int j = 0; j < mOldMagicCirclePoint[i].DifArray.Count; ++j)
                 {
                     if (mOldMagicCirclePoint[i].DifArray[j] != magicPoint.DifArray[j])
                     {
-                        flag = true;
+                        isDifferent = true;
                     }
                 }
-                if (!flag)
+                if (!isDifferent)
                 {
-                    pFlag = false;
+                    isNewShape = false;
                 }
             }
 
             if (mOldMagicCirclePoint.Count == 0 || mLevel == 0)
             {
-                pFlag = true;
+                isNewShape = true;
             }
 
             // 3以上の状態で、全部入れ替えた時入れ替わる場合
@@ -841,9 +840,9 @@ namespace cynotor
             // 仮の交換を元に戻す
             CleanPoint();
 
-            if (!pFlag)
+            if (!isNewShape)
             {
-                Shuffle(num);
+                Shuffle(swapCount);
                 return;
             }
             // The signature is stored only for an accepted shape, so rejected draws do not block
@@ -853,10 +852,10 @@ namespace cynotor
             // 実際に交換する処理
             DebugLogManager.I.AddLog("Shuffle---------------------------");
             // The real swaps repeat the same pairs in the same order as the trial swaps.
-            for (int i = 0; i < addNumber.Count; ++i)
+            for (int i = 0; i < swapPairs.Count; ++i)
             {
-                ChangePoint((int)addNumber[i].x, (int)addNumber[i].y);
-                DebugLogManager.I.AddLog("Change:" + (int)addNumber[i].x + "." + (int)addNumber[i].y);
+                ChangePoint((int)swapPairs[i].x, (int)swapPairs[i].y);
+                DebugLogManager.I.AddLog("Change:" + (int)swapPairs[i].x + "." + (int)swapPairs[i].y);
             }
             DebugLogManager.I.AddLog("ShuffleEnd----------------------");
 
@@ -864,7 +863,7 @@ namespace cynotor
             // player.
             if (IsClear())
             {
-                Shuffle(num);
+                Shuffle(swapCount);
                 return;
             }
 
