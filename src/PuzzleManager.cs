@@ -261,10 +261,10 @@ namespace cynotor
                 // The quarter-turn offset puts slot 0 at the top, and the slots then run
                 // counterclockwise. With Radius 1 and a square, slot 0 is at (0, -0.45), slot 1 is
                 // at (-1, -1.45), and so on.
-                float ofcPos = PI / 2.0f;
+                float startAngle = PI / 2.0f;
 
-                pos.x = mCenterPos.x + Radius * Mathf.Cos(ofcPos + (2.0f * PI / mCurrentPoint) * i);
-                pos.y = mCenterPos.y + Radius * Mathf.Sin(ofcPos + (2.0f * PI / mCurrentPoint) * i);
+                pos.x = mCenterPos.x + Radius * Mathf.Cos(startAngle + (2.0f * PI / mCurrentPoint) * i);
+                pos.y = mCenterPos.y + Radius * Mathf.Sin(startAngle + (2.0f * PI / mCurrentPoint) * i);
 
                 //座標Set
                 mPointArray[i].transform.position = pos;
@@ -566,13 +566,13 @@ namespace cynotor
         /// <summary>
         /// ポールの位置をポジションデータによって動かす
         /// </summary>
-        public void AdjustPosition(bool flag = false)
+        public void AdjustPosition(bool force = false)
         {
             for (int i = 0; i < mCurrentPoint; ++i)
             {
-                // Balls being dragged or already moving are left alone unless flag forces them, so
+                // Balls being dragged or already moving are left alone unless force is set, so
                 // a snap does not cut off an animation in progress.
-                if ((!mPosDataArray[i].Point.IsDrag && !mPosDataArray[i].Point.IsMove) || flag)
+                if ((!mPosDataArray[i].Point.IsDrag && !mPosDataArray[i].Point.IsMove) || force)
                 {
                     mPosDataArray[i].Point.transform.position = mPosDataArray[i].transform.position;
                 }
@@ -917,12 +917,12 @@ namespace cynotor
 
                     if (dif > 1)
                     {
-                        int left = 1;
+                        int step = 1;
                         if (!isRight)
                         {
-                            left *= -1;
+                            step *= -1;
                         }
-                        int replaceID = mPointArray[first].PosID + left;
+                        int replaceID = mPointArray[first].PosID + step;
                         if (replaceID >= mCurrentPoint)
                         {
                             replaceID = 0;
@@ -1144,11 +1144,11 @@ namespace cynotor
         {
             Vector3 pos = Vector3.zero;
             float PI = Mathf.PI;
-            float ofcPos = PI / 2.0f;
+            float startAngle = PI / 2.0f;
 
             // The animation end point is at 1.5 × Radius, on the same angle as slot id.
-            pos.x = mCenterPos.x + Radius * 1.5f * Mathf.Cos(ofcPos + (2.0f * PI / mCurrentPoint) * id);
-            pos.y = mCenterPos.y + Radius * 1.5f * Mathf.Sin(ofcPos + (2.0f * PI / mCurrentPoint) * id);
+            pos.x = mCenterPos.x + Radius * 1.5f * Mathf.Cos(startAngle + (2.0f * PI / mCurrentPoint) * id);
+            pos.y = mCenterPos.y + Radius * 1.5f * Mathf.Sin(startAngle + (2.0f * PI / mCurrentPoint) * id);
             return pos;
         }
 
@@ -1207,10 +1207,10 @@ namespace cynotor
             {
                 Vector3 pos = Vector3.zero;
                 float PI = Mathf.PI;
-                float ofcPos = PI / 2.0f;
+                float startAngle = PI / 2.0f;
 
-                pos.x = mCenterPos.x + Radius * Mathf.Cos(ofcPos + (2.0f * PI / mCurrentPoint) * i);
-                pos.y = mCenterPos.y + Radius * Mathf.Sin(ofcPos + (2.0f * PI / mCurrentPoint) * i);
+                pos.x = mCenterPos.x + Radius * Mathf.Cos(startAngle + (2.0f * PI / mCurrentPoint) * i);
+                pos.y = mCenterPos.y + Radius * Mathf.Sin(startAngle + (2.0f * PI / mCurrentPoint) * i);
 
                 //座標Set
                 mPointArray[i].IsCollider(false);
@@ -1422,10 +1422,10 @@ namespace cynotor
         /// <summary>
         /// PlacementDataを指定の位置に置く
         /// </summary>
-        public void SetPlacementData(PuzzlePlacementData p)
+        public void SetPlacementData(PuzzlePlacementData place)
         {
             // A size mismatch leaves the identity layout from CreateMagicCircle in place.
-            if (mCurrentPoint != p.PlaceList.Count)
+            if (mCurrentPoint != place.PlaceList.Count)
             {
                 DebugLogManager.I.AddError("頂点数が違う");
                 return;
@@ -1435,9 +1435,9 @@ namespace cynotor
             {
                 // PlaceList[i] is the slot for ball i, and both directions of the link are set
                 // together.
-                mPointArray[i].PosID = p.PlaceList[i];
+                mPointArray[i].PosID = place.PlaceList[i];
 
-                mPosDataArray[p.PlaceList[i]].Point = mPointArray[i];
+                mPosDataArray[place.PlaceList[i]].Point = mPointArray[i];
             }
 
             // 少しずれてるので
@@ -1569,10 +1569,10 @@ namespace cynotor
         /// <summary>
         /// フェアリーを削除するかを設定する関数
         /// </summary>
-        /// <param name="flag">true:消す、false:消さない</param>
-        public void SetIsFairy(bool flag)
+        /// <param name="isDelete">true:消す、false:消さない</param>
+        public void SetIsFairy(bool isDelete)
         {
-            mIsDeleteFairy = flag;
+            mIsDeleteFairy = isDelete;
         }
 
         /// <summary>
