@@ -894,14 +894,13 @@ namespace cynotor
 
             // タイム加算
             int dragCount = IMonoSingleton<PuzzleManager>.instance.GetDragCount();
-            int base_ = -Data.LevelDataTable[mLevel].DragNum;
-            int arrayNum = base_ + dragCount + 4;
-            if (arrayNum < 0) arrayNum = 0;
-            if (arrayNum >= TimeBonusArray.Length) arrayNum = TimeBonusArray.Length - 1;
+            int bonusIndex = -Data.LevelDataTable[mLevel].DragNum + dragCount + 4;
+            if (bonusIndex < 0) bonusIndex = 0;
+            if (bonusIndex >= TimeBonusArray.Length) bonusIndex = TimeBonusArray.Length - 1;
 
             if (GameManager.NowMode == GameManager.MODE.ENDLESS_TIMEATTACK)
             {
-                mTimer.AddTimer(TimeBonusArray[arrayNum]);
+                mTimer.AddTimer(TimeBonusArray[bonusIndex]);
             }
         }
 
