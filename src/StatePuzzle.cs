@@ -420,16 +420,16 @@ namespace cynotor
                     }
 
                     Sound.Play(SEList.InGameClear);
-                    eMagic change = mMagicKind;
-                    IMonoSingleton<PuzzleManager>.instance.PlayMagicEffect(change);
+                    eMagic magic = mMagicKind;
+                    IMonoSingleton<PuzzleManager>.instance.PlayMagicEffect(magic);
                     // Endless modes pick a new random magic for each page. Island mode keeps the
                     // stage element.
                     if (GameManager.NowMode != GameManager.MODE.ISLAND)
                     {
-                        change = IMonoSingleton<PuzzleManager>.instance.ShuffleMagicEffect();
-                        mMagicKind = change;
+                        magic = IMonoSingleton<PuzzleManager>.instance.ShuffleMagicEffect();
+                        mMagicKind = magic;
                     }
-                    mBookAnim.SetNextPageMagicTex(change);
+                    mBookAnim.SetNextPageMagicTex(magic);
                     if (mTutorial.activeSelf)
                     {
                         mTutorial.SetActive(false);
@@ -946,10 +946,10 @@ namespace cynotor
             mDock.TransitionToTitle();
         }
 
-        private void SetOnBookObject(bool flag)
+        private void SetOnBookObject(bool isActive)
         {
-            mInGameDock.SetActiveOnBookObject(flag, 0f);
-            mInGameDock.SetActivePauseButton(flag, 0f);
+            mInGameDock.SetActiveOnBookObject(isActive, 0f);
+            mInGameDock.SetActivePauseButton(isActive, 0f);
         }
         private void GenerateAnswer(PuzzlePlacementData place)
         {
