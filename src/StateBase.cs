@@ -24,9 +24,9 @@ namespace cynotor
 		// Update is called once per frame
 		void Update () {}
 
-		public void SetActive(bool b){
+		public void SetActive(bool isActive){
 			// Turns the whole GameObject on or off, which also stops this component's Update.
-			gameObject.SetActive(b);
+			gameObject.SetActive(isActive);
 		}
 
 		//現在のステートを返す
