@@ -165,18 +165,16 @@ public class AnswerGenerator : MonoBehaviour {
 	}
 
 	// 解答を事前に決めた数で生成
-	public void CreateAnswerEndless(int num)
+	public void CreateAnswerEndless(int pointNum)
 	{
-		int PointNum = num;
-
-		if (PointNum < MIN_POINT || PointNum > MAX_POINT) 
+		if (pointNum < MIN_POINT || pointNum > MAX_POINT) 
 		{
 			Debug.LogError("生成：頂点数が間違っています");
 			return;
 		}
 		
 		//ポイントのIDをセットしておく
-		mCurrentPoint = PointNum;
+		mCurrentPoint = pointNum;
 		
 		for (int i = 0;i < mCurrentPoint; i++) 
 		{
