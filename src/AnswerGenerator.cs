@@ -55,11 +55,11 @@ public class AnswerGenerator : MonoBehaviour {
 		//魔方陣の点の配列を作る
 		for (int i = 0; i < MAX_POINT; ++i)
 		{
-			GameObject obj = (GameObject)Instantiate(MagicCirclePointPrefab);
-			obj.transform.parent = transform;
-			obj.transform.position = mDeadPos;
+			GameObject pointObj = (GameObject)Instantiate(MagicCirclePointPrefab);
+			pointObj.transform.parent = transform;
+			pointObj.transform.position = mDeadPos;
 
-			mPointArray[i] = obj.GetComponent< AnswerPoint >();
+			mPointArray[i] = pointObj.GetComponent< AnswerPoint >();
 			mPointArray[i].ID = i;
 			mPointArray[i].PosID = i;
 
@@ -132,12 +132,12 @@ public class AnswerGenerator : MonoBehaviour {
 			Vector3 Pos = Vector3.zero;
 
 			float PI = Mathf.PI;
-			float AllPosRate = PI / 2.0f;
+			float StartAngle = PI / 2.0f;
 
 			// Angle starts at PI/2, so PosID 0 sits at the top. With 4 points, each PosID step
 			// adds 90 degrees.
-			Pos.x = CenterPos.x + Radius * Mathf.Cos(AllPosRate + ( 2.0f * PI / mCurrentPoint * mPointArray[i].PosID));
-			Pos.y = CenterPos.y + Radius * Mathf.Sin(AllPosRate + ( 2.0f * PI / mCurrentPoint * mPointArray[i].PosID));
+			Pos.x = CenterPos.x + Radius * Mathf.Cos(StartAngle + ( 2.0f * PI / mCurrentPoint * mPointArray[i].PosID));
+			Pos.y = CenterPos.y + Radius * Mathf.Sin(StartAngle + ( 2.0f * PI / mCurrentPoint * mPointArray[i].PosID));
 			
 			mPointArray[i].transform.position = Pos;
 		}
@@ -184,10 +184,10 @@ public class AnswerGenerator : MonoBehaviour {
 			Vector3 Pos = Vector3.zero;
 
 			float PI = Mathf.PI;
-			float AllPosRate = PI / 2.0f;
+			float StartAngle = PI / 2.0f;
 
-			Pos.x = CenterPos.x + Radius * Mathf.Cos(AllPosRate + ( 2.0f * PI / mCurrentPoint * mPointArray[i].PosID));
-			Pos.y = CenterPos.y + Radius * Mathf.Sin(AllPosRate + ( 2.0f * PI / mCurrentPoint * mPointArray[i].PosID));
+			Pos.x = CenterPos.x + Radius * Mathf.Cos(StartAngle + ( 2.0f * PI / mCurrentPoint * mPointArray[i].PosID));
+			Pos.y = CenterPos.y + Radius * Mathf.Sin(StartAngle + ( 2.0f * PI / mCurrentPoint * mPointArray[i].PosID));
 			
 			mPointArray[i].transform.position = Pos;
 		}
