@@ -101,8 +101,7 @@ namespace cynotor
 		// 点の数から正解図形を決める
 		public void CreateAnswer( PuzzlePlacementData place )
 		{
-			PuzzlePlacementData data = place;
-			int MakePoint = data.PlaceList.Count;
+			int MakePoint = place.PlaceList.Count;
 
 			// 範囲外指定でエラー
 			if( MakePoint < MIN_POINT || MakePoint > MAX_POINT )
@@ -114,7 +113,7 @@ namespace cynotor
 			mCurrentPoint = MakePoint;
 			for( int i = 0; i < mCurrentPoint; i++ )
 			{
-				mPointArray[i].PosID = data.PlaceList[i];
+				mPointArray[i].PosID = place.PlaceList[i];
 				
 				// この外周点の座標を求める
 				Vector3 CirclePos = Vector3.zero; 
