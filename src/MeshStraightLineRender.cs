@@ -84,13 +84,13 @@ public class MeshStraightLineRender : MonoBehaviour {
 
 		//頂点数
 		//1つの四角形の頂点数　＝　四角形xに角数
-		int tu = QuadNum * 4;
+		int VtxNum = QuadNum * 4;
 		
 		//四角形に頂点数を入れる
-		Vtx = new Vector3[tu];
+		Vtx = new Vector3[VtxNum];
 
 		//Uvは頂点数分入れる
-		Uv = new Vector2[tu];
+		Uv = new Vector2[VtxNum];
 
 		//(三角形の数＝面)っ＊向き３
 		Triangle = new int[Face * 3];
@@ -195,34 +195,34 @@ public class MeshStraightLineRender : MonoBehaviour {
 		int QuadNum = Positions.Length-1;
 		int Face = QuadNum * 2 + (QuadNum - 1);
 
-		int tu = Face * 3;
-		int QuadTimer = 0;
+		int IndexNum = Face * 3;
+		int QuadVtx = 0;
 
-		for (int i = 0; i < tu;) 
+		for (int i = 0; i < IndexNum;) 
 		{
 			// Two triangles per quad, using vertices 0 to 3 of that quad.
-			Triangle[i++] = QuadTimer + 2;
-			Triangle[i++] = QuadTimer + 0;
-			Triangle[i++] = QuadTimer + 3;
+			Triangle[i++] = QuadVtx + 2;
+			Triangle[i++] = QuadVtx + 0;
+			Triangle[i++] = QuadVtx + 3;
 
-			Triangle[i++] = QuadTimer + 3;
-			Triangle[i++] = QuadTimer + 0;
-			Triangle[i++] = QuadTimer + 1;
+			Triangle[i++] = QuadVtx + 3;
+			Triangle[i++] = QuadVtx + 0;
+			Triangle[i++] = QuadVtx + 1;
 
 
 			// The last quad has no following quad, so no joining triangle is written for it.
-			if (i >= tu) 
+			if (i >= IndexNum) 
 			{
 				break;
 			}
 
 			// The joining triangle links this quad to the first vertex of the next one. It repeats
 			// index 1, so it has no area.
-			Triangle[i++] = QuadTimer + 1;
-			Triangle[i++] = QuadTimer + 1;
-			Triangle[i++] = QuadTimer + 4;
+			Triangle[i++] = QuadVtx + 1;
+			Triangle[i++] = QuadVtx + 1;
+			Triangle[i++] = QuadVtx + 4;
 
-			QuadTimer += 4;
+			QuadVtx += 4;
 		}
 	}
 
@@ -257,13 +257,13 @@ public class MeshStraightLineRender : MonoBehaviour {
 		
 		//頂点数
 		//1つの四角形の頂点数　＝　四角形xに角数
-		int tu = QuadNum * 4;
+		int VtxNum = QuadNum * 4;
 		
 		//四角形に頂点数を入れる
-		Vtx = new Vector3[tu];
+		Vtx = new Vector3[VtxNum];
 
 		//Uvは頂点数分入れる
-		Uv = new Vector2[tu];
+		Uv = new Vector2[VtxNum];
 
 		//(三角形の数＝面)っ＊向き３
 		Triangle = new int[Face * 3];
