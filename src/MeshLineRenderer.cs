@@ -112,7 +112,7 @@ namespace cynotor
 		private void updatePositions()
 		{
 			// 点が足りなければ何もしない
-			if(Checkpoint.Length < 2)
+			if(Checkpoint.Length < _MeshGeneratemPositions)
 				return;
 
 			// 座標リスト
@@ -137,7 +137,7 @@ namespace cynotor
 
 			// 座標計算
 			for(int iCnt=0; iCnt<=wPositionVertices; iCnt++)
-				wPositions.Add(wSpline.CalcPosition((float)iCnt / (float)wPositionVertices));			//等間隔な値をCalcPositionに渡す
+				wPositions.Add(wSpline.CalcPosition((float)iCnt / wPositionVertices));			//等間隔な値をCalcPositionに渡す
 
 			mPositions = wPositions.ToArray();
 		}
