@@ -179,11 +179,11 @@ namespace cynotor
 				}
 				else
 				{
-					Quaternion wQua = CalcDirectionByType(mPositions[iCnt], mPositions[iCnt + 1]);
+					Quaternion wSegmentDirection = CalcDirectionByType(mPositions[iCnt], mPositions[iCnt + 1]);
 					// Each inner point blends halfway from the previous direction toward its own
 					// segment, which smooths joints but makes direction depend on every earlier
 					// point.
-					positionDirections[iCnt] = Quaternion.Lerp(positionDirections[iCnt - 1], wQua, 0.5f);										// 補完を入れ滑らかにする
+					positionDirections[iCnt] = Quaternion.Lerp(positionDirections[iCnt - 1], wSegmentDirection, 0.5f);										// 補完を入れ滑らかにする
 				}
 			}
 
@@ -230,27 +230,27 @@ namespace cynotor
 				case TYPE.PERSPECTIVECAMERA_BASED:		// PerspectiveCamera基準
 					// The up vector points from the start point toward the main camera position
 					// plus Offset in camera space, so the ribbon's face turns toward the camera.
-					Vector3 wDistance = Camera.main.transform.position + Camera.main.transform.rotation * Offset - start;
-					wDirection = wDistance.normalized;
+					Vector3 wToCamera = Camera.main.transform.position + Camera.main.transform.rotation * Offset - start;
+					wDirection = wToCamera.normalized;
 					break;
 				case TYPE.ORTHOGRAPHICCAMERA_BASED:		// OrthographicCamera基準
 					wDirection = -Camera.main.transform.forward;
 					break;
 				case TYPE.LOCALPOSITION_BASED:			// localPosition基準
-					Vector3 wDistance2 = transform.position + transform.rotation * Offset - start;
-					wDirection = wDistance2.normalized;
+					Vector3 wToLocal = transform.position + transform.rotation * Offset - start;
+					wDirection = wToLocal.normalized;
 					break;
 				case TYPE.LOCALPOSITIONOUT_BASED:	// localPositionの外側基準
-					Vector3 wDistance3 = start - (transform.position + transform.rotation * Offset);
-					wDirection = wDistance3.normalized;
+					Vector3 wFromLocal = start - (transform.position + transform.rotation * Offset);
+					wDirection = wFromLocal.normalized;
 					break;
 				case TYPE.WORLDPOSITION_BASED:			// WorldPosition基準
-					Vector3 wDistance4 = Offset - start;
-					wDirection = wDistance4.normalized;
+					Vector3 wToWorld = Offset - start;
+					wDirection = wToWorld.normalized;
 					break;
 				case TYPE.WORLDPOSITIONOUT_BASED:		// WorldPositionの外側基準
-					Vector3 wDistance5 = start - Offset;
-					wDirection = wDistance5.normalized;
+					Vector3 wFromWorld = start - Offset;
+					wDirection = wFromWorld.normalized;
 					break;
 				default:
 					Debug.LogError("MeshLineRenderer.cs CalcDirectionByType : Undefined surface type detected!");
