@@ -9,7 +9,7 @@ namespace cynotor
     {
 
         // Texture for different Magic
-        public Texture[] MagicTexture = new Texture[4];
+        public Texture[] MagicTexture = new Texture[(int)eMagic.ENUM_MAX];
 
 
         public PageControl Page01, Page02; 	/* 2つのページを用意する */
