@@ -51,9 +51,9 @@ namespace cynotor {
             }
             // ダーク妖精もあらかじめ生成しておき、表示をオフにしておく
             for(int i=0;i<MAX_DARK_FAIRY;i++) {
-                var dfairy = (GameObject)Instantiate(DarkFairyPrefab);
-                dfairy.transform.parent = transform;
-                mDarkFairyArray[i] = dfairy.GetComponent<Fairy>();
+                var darkFairy = (GameObject)Instantiate(DarkFairyPrefab);
+                darkFairy.transform.parent = transform;
+                mDarkFairyArray[i] = darkFairy.GetComponent<Fairy>();
             }
         }
 
