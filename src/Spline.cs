@@ -52,9 +52,9 @@ namespace cynotor
 			// divisor never reaches zero.
 			for (int i = 1; i < length - 1; i++)
 			{
-				Vector3 tmp = Vector3.one * 4.0f - w[i - 1];
-				c[i] = VectorDivision(c[i] - c[i - 1], tmp);
-				w[i] = VectorDivision(Vector3.one, tmp);
+				Vector3 pivot = Vector3.one * 4.0f - w[i - 1];
+				c[i] = VectorDivision(c[i] - c[i - 1], pivot);
+				w[i] = VectorDivision(Vector3.one, pivot);
 			}
 
 			for (int i = length - 2; i > 0; i--)
