@@ -119,7 +119,7 @@ namespace cynotor
             mPosDataArray = new PointPosData[MAX_POINT];
             // Exactly four effects are made. MagicEffect must hold at least four prefabs, and
             // eMagic values 0 to 3 index this array.
-            mMagicAnimArray = new Animator[4];
+            mMagicAnimArray = new Animator[(int)eMagic.ENUM_MAX];
 
             mStatePuzzle = FindObjectOfType<StatePuzzle>();
 
@@ -146,7 +146,7 @@ namespace cynotor
                 mPosDataArray[i].ID = i;
             }
 
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < (int)eMagic.ENUM_MAX; ++i)
             {
                 GameObject magicEffect = Instantiate(MagicEffect[i]) as GameObject;
                 magicEffect.transform.parent = transform;
@@ -261,10 +261,10 @@ namespace cynotor
                 // The quarter-turn offset puts slot 0 at the top, and the slots then run
                 // counterclockwise. With Radius 1 and a square, slot 0 is at (0, -0.45), slot 1 is
                 // at (-1, -1.45), and so on.
-                float ofcPos = PI / 2.0f;
+                float startAngle = PI / 2.0f;
 
-                pos.x = mCenterPos.x + Radius * Mathf.Cos(ofcPos + (2.0f * PI / mCurrentPoint) * i);
-                pos.y = mCenterPos.y + Radius * Mathf.Sin(ofcPos + (2.0f * PI / mCurrentPoint) * i);
+                pos.x = mCenterPos.x + Radius * Mathf.Cos(startAngle + (2.0f * PI / mCurrentPoint) * i);
+                pos.y = mCenterPos.y + Radius * Mathf.Sin(startAngle + (2.0f * PI / mCurrentPoint) * i);
 
                 //座標Set
                 mPointArray[i].transform.position = pos;
@@ -449,53 +449,53 @@ namespace cynotor
                 DebugLogManager.I.AddError("正解と頂点数が違います");
             }
 
-            bool returnFlag = false;
-            bool flag = false;
+            bool isMatch = false;
+            bool isMismatch = false;
             // 順回転
             for (int i = 0; i < mCurrentPoint; ++i)
             {
                 // Ball IDs wrap, e.g. with 5 points and zeroID 3: 3, 4, 0, 1, 2.
-                int tmpID = zeroID + i;
-                if (tmpID > mCurrentPoint - 1)
+                int ballID = zeroID + i;
+                if (ballID > mCurrentPoint - 1)
                 {
-                    tmpID -= mCurrentPoint;
+                    ballID -= mCurrentPoint;
                 }
 
-                if (mPointArray[tmpID].PosID != mClearData.PlaceList[i])
+                if (mPointArray[ballID].PosID != mClearData.PlaceList[i])
                 {
-                    flag = true;
+                    isMismatch = true;
                     break;
                 }
             }
 
-            if (!flag)
+            if (!isMismatch)
             {
-                returnFlag = true;
+                isMatch = true;
             }
 
-            flag = false;
+            isMismatch = false;
             // 左回転
             for (int i = 0; i < mCurrentPoint; ++i)
             {
-                int tmpID = zeroID - i;
-                if (tmpID < 0)
+                int ballID = zeroID - i;
+                if (ballID < 0)
                 {
-                    tmpID += mCurrentPoint;
+                    ballID += mCurrentPoint;
                 }
 
-                if (mPointArray[tmpID].PosID != mClearData.PlaceList[i])
+                if (mPointArray[ballID].PosID != mClearData.PlaceList[i])
                 {
-                    flag = true;
+                    isMismatch = true;
                     break;
                 }
             }
 
-            if (!flag)
+            if (!isMismatch)
             {
-                returnFlag = true;
+                isMatch = true;
             }
 
-            return returnFlag;
+            return isMatch;
         }
 
         /// <summary>
@@ -566,13 +566,13 @@ namespace cynotor
         /// <summary>
         /// ポールの位置をポジションデータによって動かす
         /// </summary>
-        public void AdjustPosition(bool flag = false)
+        public void AdjustPosition(bool force = false)
         {
             for (int i = 0; i < mCurrentPoint; ++i)
             {
-                // Balls being dragged or already moving are left alone unless flag forces them, so
+                // Balls being dragged or already moving are left alone unless force is set, so
                 // a snap does not cut off an animation in progress.
-                if ((!mPosDataArray[i].Point.IsDrag && !mPosDataArray[i].Point.IsMove) || flag)
+                if ((!mPosDataArray[i].Point.IsDrag && !mPosDataArray[i].Point.IsMove) || force)
                 {
                     mPosDataArray[i].Point.transform.position = mPosDataArray[i].transform.position;
                 }
@@ -585,11 +585,11 @@ namespace cynotor
         /// <summary>
         /// シャッフル
         /// </summary>
-        public void Shuffle(int num = 3)
+        public void Shuffle(int swapCount = 3)
         {
             // Zero swaps leaves the circle untouched, and mDragCount and the last question are not
             // reset.
-            if (num == 0)
+            if (swapCount == 0)
             {
                 return;
             }
@@ -599,11 +599,11 @@ namespace cynotor
             chkSetAngle.Clear();
 
             // add選ぶ、先ほど選んだのは選ばない
-            List<Vector2> addNumber = new List<Vector2>();
-            addNumber.Clear();
+            List<Vector2> swapPairs = new List<Vector2>();
+            swapPairs.Clear();
 
             // 乱数の取得
-            for (int i = 0; i < num; ++i)
+            for (int i = 0; i < swapCount; ++i)
             {
                 // ランダム
                 int first = UnityEngine.Random.Range(0, mCurrentPoint);
@@ -631,16 +631,16 @@ namespace cynotor
                 angle %= Mathf.PI;
 
                 // 同じ方向だった場合やり直し
-                bool flag = false;
+                bool isSameAngle = false;
                 for (int j = 0; j < chkSetAngle.Count; ++j)
                 {
                     if (chkSetAngle[j] > angle - 0.1f && chkSetAngle[j] < angle + 0.1f)
                     {
-                        flag = true;
+                        isSameAngle = true;
                     }
                 }
 
-                if (flag)
+                if (isSameAngle)
                 {
                     i--;
                     continue;
@@ -650,145 +650,144 @@ namespace cynotor
                 chkSetAngle.Add(angle);
 
                 // 2つの要素を用意
-                Vector2 vec = new Vector2((float)first, (float)second);
-                addNumber.Add(vec);
+                swapPairs.Add(new Vector2(first, second));
             }
 
             // 仮で交換後の座標妥当かを見て、二つ消えないかもチェック
-            List<int> per = new List<int>();
-            per.Clear();
+            List<int> seenSlots = new List<int>();
+            seenSlots.Clear();
 
             // 生存カウント用
-            int isLive = 0;
+            int repeatCount = 0;
 
             // ちゃんとランダムかのチェック
-            for (int i = 0; i < addNumber.Count; ++i)
+            for (int i = 0; i < swapPairs.Count; ++i)
             {
-                bool flag = true;
-                int check1 = (int)addNumber[i].x;
-                for (int j = 0; j < per.Count; ++j)
+                bool isNew = true;
+                int slot = (int)swapPairs[i].x;
+                for (int j = 0; j < seenSlots.Count; ++j)
                 {
-                    if (per[j] == check1)
+                    if (seenSlots[j] == slot)
                     {
-                        per.RemoveAt(j);
-                        isLive++;
-                        flag = false;
+                        seenSlots.RemoveAt(j);
+                        repeatCount++;
+                        isNew = false;
                     }
                 }
-                if (flag)
+                if (isNew)
                 {
-                    per.Add(check1);
+                    seenSlots.Add(slot);
                 }
 
-                flag = true;
-                check1 = (int)addNumber[i].y;
-                for (int j = 0; j < per.Count; ++j)
+                isNew = true;
+                slot = (int)swapPairs[i].y;
+                for (int j = 0; j < seenSlots.Count; ++j)
                 {
-                    if (per[j] == check1)
+                    if (seenSlots[j] == slot)
                     {
-                        per.RemoveAt(j);
-                        isLive++;
-                        flag = false;
+                        seenSlots.RemoveAt(j);
+                        repeatCount++;
+                        isNew = false;
                     }
                 }
-                if (flag)
+                if (isNew)
                 {
-                    per.Add(check1);
+                    seenSlots.Add(slot);
                 }
             }
 
             // 二つ一致があったらかつ、3つ消失してない
-            if (isLive >= 3)
+            if (repeatCount >= 3)
             {
-                Shuffle(num);
+                Shuffle(swapCount);
                 return;
             }
-            else if (isLive >= 2)
+            else if (repeatCount >= 2)
             {
-                bool isZero = false;
-                for (int i = 0; i < addNumber.Count; ++i)
+                bool hasNeighbourSwap = false;
+                for (int i = 0; i < swapPairs.Count; ++i)
                 {
-                    int dif = DifMin((int)addNumber[i].x, (int)addNumber[i].y);
+                    int dif = DifMin((int)swapPairs[i].x, (int)swapPairs[i].y);
                     if (dif == 1)
                     {
-                        isZero = true;
+                        hasNeighbourSwap = true;
                     }
                 }
-                if (isZero)
+                if (hasNeighbourSwap)
                 {
-                    Shuffle(num);
+                    Shuffle(swapCount);
                     return;
                 }
             }
 
             // Hexagon-only filter. A draw where every swap joins non-neighbouring slots is
             // rejected, and so is one where exactly two slots are repeated. Here repeats are
-            // counted without removing them from per.
+            // counted without removing them from seenSlots.
             if (mCurrentPoint == 6)
             {
                 int counter = 0;
-                for (int i = 0; i < addNumber.Count; ++i)
+                for (int i = 0; i < swapPairs.Count; ++i)
                 {
-                    int dif = DifMin((int)addNumber[i].x, (int)addNumber[i].y);
+                    int dif = DifMin((int)swapPairs[i].x, (int)swapPairs[i].y);
                     if (dif >= 2)
                     {
                         counter++;
                     }
                 }
-                if (counter == addNumber.Count)
+                if (counter == swapPairs.Count)
                 {
-                    Shuffle(num);
+                    Shuffle(swapCount);
                     return;
                 }
 
                 // 6角形で専用処理
-                per.Clear();
-                isLive = 0;
+                seenSlots.Clear();
+                repeatCount = 0;
 
                 // ちゃんとランダムかのチェック
-                for (int i = 0; i < addNumber.Count; ++i)
+                for (int i = 0; i < swapPairs.Count; ++i)
                 {
-                    bool flag = true;
-                    int check1 = (int)addNumber[i].x;
-                    for (int j = 0; j < per.Count; ++j)
+                    bool isNew = true;
+                    int slot = (int)swapPairs[i].x;
+                    for (int j = 0; j < seenSlots.Count; ++j)
                     {
-                        if (per[j] == check1)
+                        if (seenSlots[j] == slot)
                         {
-                            isLive++;
-                            flag = false;
+                            repeatCount++;
+                            isNew = false;
                         }
                     }
-                    if (flag)
+                    if (isNew)
                     {
-                        per.Add(check1);
+                        seenSlots.Add(slot);
                     }
 
-                    flag = true;
-                    check1 = (int)addNumber[i].y;
-                    for (int j = 0; j < per.Count; ++j)
+                    isNew = true;
+                    slot = (int)swapPairs[i].y;
+                    for (int j = 0; j < seenSlots.Count; ++j)
                     {
-                        if (per[j] == check1)
+                        if (seenSlots[j] == slot)
                         {
-                            isLive++;
-                            flag = false;
+                            repeatCount++;
+                            isNew = false;
                         }
                     }
-                    if (flag)
+                    if (isNew)
                     {
-                        per.Add(check1);
+                        seenSlots.Add(slot);
                     }
                 }
-                if (isLive == 2)
+                if (repeatCount == 2)
                 {
-                    Shuffle(num);
+                    Shuffle(swapCount);
                     return;
                 }
             }
 
             // 仮で座標を交換
-            for (int i = 0; i < addNumber.Count; ++i)
+            for (int i = 0; i < swapPairs.Count; ++i)
             {
-                TmpChangePoint((int)addNumber[i].x, (int)addNumber[i].y);
+                TmpChangePoint((int)swapPairs[i].x, (int)swapPairs[i].y);
             }
 
             // 同じ順序にならない様にする
@@ -807,28 +806,28 @@ namespace cynotor
             }
             magicPoint.DifArray.Sort();
 
-            bool pFlag = true;
+            bool isNewShape = true;
             // A shape whose signature matches one already used this run is rejected, unless there
             // is no history yet or this is level 0.
             for (int i = 0; i < mOldMagicCirclePoint.Count; ++i)
             {
-                bool flag = false;
+                bool isDifferent = false;
                 for (int j = 0; j < mOldMagicCirclePoint[i].DifArray.Count; ++j)
                 {
                     if (mOldMagicCirclePoint[i].DifArray[j] != magicPoint.DifArray[j])
                     {
-                        flag = true;
+                        isDifferent = true;
                     }
                 }
-                if (!flag)
+                if (!isDifferent)
                 {
-                    pFlag = false;
+                    isNewShape = false;
                 }
             }
 
             if (mOldMagicCirclePoint.Count == 0 || mLevel == 0)
             {
-                pFlag = true;
+                isNewShape = true;
             }
 
             // 3以上の状態で、全部入れ替えた時入れ替わる場合
@@ -841,9 +840,9 @@ namespace cynotor
             // 仮の交換を元に戻す
             CleanPoint();
 
-            if (!pFlag)
+            if (!isNewShape)
             {
-                Shuffle(num);
+                Shuffle(swapCount);
                 return;
             }
             // The signature is stored only for an accepted shape, so rejected draws do not block
@@ -853,10 +852,10 @@ namespace cynotor
             // 実際に交換する処理
             DebugLogManager.I.AddLog("Shuffle---------------------------");
             // The real swaps repeat the same pairs in the same order as the trial swaps.
-            for (int i = 0; i < addNumber.Count; ++i)
+            for (int i = 0; i < swapPairs.Count; ++i)
             {
-                ChangePoint((int)addNumber[i].x, (int)addNumber[i].y);
-                DebugLogManager.I.AddLog("Change:" + (int)addNumber[i].x + "." + (int)addNumber[i].y);
+                ChangePoint((int)swapPairs[i].x, (int)swapPairs[i].y);
+                DebugLogManager.I.AddLog("Change:" + (int)swapPairs[i].x + "." + (int)swapPairs[i].y);
             }
             DebugLogManager.I.AddLog("ShuffleEnd----------------------");
 
@@ -864,7 +863,7 @@ namespace cynotor
             // player.
             if (IsClear())
             {
-                Shuffle(num);
+                Shuffle(swapCount);
                 return;
             }
 
@@ -918,12 +917,12 @@ namespace cynotor
 
                     if (dif > 1)
                     {
-                        int left = 1;
+                        int step = 1;
                         if (!isRight)
                         {
-                            left *= -1;
+                            step *= -1;
                         }
-                        int replaceID = mPointArray[first].PosID + left;
+                        int replaceID = mPointArray[first].PosID + step;
                         if (replaceID >= mCurrentPoint)
                         {
                             replaceID = 0;
@@ -1145,11 +1144,11 @@ namespace cynotor
         {
             Vector3 pos = Vector3.zero;
             float PI = Mathf.PI;
-            float ofcPos = PI / 2.0f;
+            float startAngle = PI / 2.0f;
 
             // The animation end point is at 1.5 × Radius, on the same angle as slot id.
-            pos.x = mCenterPos.x + Radius * 1.5f * Mathf.Cos(ofcPos + (2.0f * PI / mCurrentPoint) * id);
-            pos.y = mCenterPos.y + Radius * 1.5f * Mathf.Sin(ofcPos + (2.0f * PI / mCurrentPoint) * id);
+            pos.x = mCenterPos.x + Radius * 1.5f * Mathf.Cos(startAngle + (2.0f * PI / mCurrentPoint) * id);
+            pos.y = mCenterPos.y + Radius * 1.5f * Mathf.Sin(startAngle + (2.0f * PI / mCurrentPoint) * id);
             return pos;
         }
 
@@ -1177,7 +1176,7 @@ namespace cynotor
             {
                 // Range with ints excludes the upper bound, giving 0 to 3, one for each effect
                 // made in Awake.
-                mMagicKind = (eMagic)UnityEngine.Random.Range(0, 4);
+                mMagicKind = (eMagic)UnityEngine.Random.Range(0, (int)eMagic.ENUM_MAX);
             }
 
             return mMagicKind;
@@ -1208,10 +1207,10 @@ namespace cynotor
             {
                 Vector3 pos = Vector3.zero;
                 float PI = Mathf.PI;
-                float ofcPos = PI / 2.0f;
+                float startAngle = PI / 2.0f;
 
-                pos.x = mCenterPos.x + Radius * Mathf.Cos(ofcPos + (2.0f * PI / mCurrentPoint) * i);
-                pos.y = mCenterPos.y + Radius * Mathf.Sin(ofcPos + (2.0f * PI / mCurrentPoint) * i);
+                pos.x = mCenterPos.x + Radius * Mathf.Cos(startAngle + (2.0f * PI / mCurrentPoint) * i);
+                pos.y = mCenterPos.y + Radius * Mathf.Sin(startAngle + (2.0f * PI / mCurrentPoint) * i);
 
                 //座標Set
                 mPointArray[i].IsCollider(false);
@@ -1423,10 +1422,10 @@ namespace cynotor
         /// <summary>
         /// PlacementDataを指定の位置に置く
         /// </summary>
-        public void SetPlacementData(PuzzlePlacementData p)
+        public void SetPlacementData(PuzzlePlacementData place)
         {
             // A size mismatch leaves the identity layout from CreateMagicCircle in place.
-            if (mCurrentPoint != p.PlaceList.Count)
+            if (mCurrentPoint != place.PlaceList.Count)
             {
                 DebugLogManager.I.AddError("頂点数が違う");
                 return;
@@ -1436,9 +1435,9 @@ namespace cynotor
             {
                 // PlaceList[i] is the slot for ball i, and both directions of the link are set
                 // together.
-                mPointArray[i].PosID = p.PlaceList[i];
+                mPointArray[i].PosID = place.PlaceList[i];
 
-                mPosDataArray[p.PlaceList[i]].Point = mPointArray[i];
+                mPosDataArray[place.PlaceList[i]].Point = mPointArray[i];
             }
 
             // 少しずれてるので
@@ -1570,10 +1569,10 @@ namespace cynotor
         /// <summary>
         /// フェアリーを削除するかを設定する関数
         /// </summary>
-        /// <param name="flag">true:消す、false:消さない</param>
-        public void SetIsFairy(bool flag)
+        /// <param name="isDelete">true:消す、false:消さない</param>
+        public void SetIsFairy(bool isDelete)
         {
-            mIsDeleteFairy = flag;
+            mIsDeleteFairy = isDelete;
         }
 
         /// <summary>

@@ -420,16 +420,16 @@ namespace cynotor
                     }
 
                     Sound.Play(SEList.InGameClear);
-                    eMagic change = mMagicKind;
-                    IMonoSingleton<PuzzleManager>.instance.PlayMagicEffect(change);
+                    eMagic magic = mMagicKind;
+                    IMonoSingleton<PuzzleManager>.instance.PlayMagicEffect(magic);
                     // Endless modes pick a new random magic for each page. Island mode keeps the
                     // stage element.
                     if (GameManager.NowMode != GameManager.MODE.ISLAND)
                     {
-                        change = IMonoSingleton<PuzzleManager>.instance.ShuffleMagicEffect();
-                        mMagicKind = change;
+                        magic = IMonoSingleton<PuzzleManager>.instance.ShuffleMagicEffect();
+                        mMagicKind = magic;
                     }
-                    mBookAnim.SetNextPageMagicTex(change);
+                    mBookAnim.SetNextPageMagicTex(magic);
                     if (mTutorial.activeSelf)
                     {
                         mTutorial.SetActive(false);
@@ -894,14 +894,13 @@ namespace cynotor
 
             // タイム加算
             int dragCount = IMonoSingleton<PuzzleManager>.instance.GetDragCount();
-            int base_ = -Data.LevelDataTable[mLevel].DragNum;
-            int arrayNum = base_ + dragCount + 4;
-            if (arrayNum < 0) arrayNum = 0;
-            if (arrayNum >= TimeBonusArray.Length) arrayNum = TimeBonusArray.Length - 1;
+            int bonusIndex = -Data.LevelDataTable[mLevel].DragNum + dragCount + 4;
+            if (bonusIndex < 0) bonusIndex = 0;
+            if (bonusIndex >= TimeBonusArray.Length) bonusIndex = TimeBonusArray.Length - 1;
 
             if (GameManager.NowMode == GameManager.MODE.ENDLESS_TIMEATTACK)
             {
-                mTimer.AddTimer(TimeBonusArray[arrayNum]);
+                mTimer.AddTimer(TimeBonusArray[bonusIndex]);
             }
         }
 
@@ -947,10 +946,10 @@ namespace cynotor
             mDock.TransitionToTitle();
         }
 
-        private void SetOnBookObject(bool flag)
+        private void SetOnBookObject(bool isActive)
         {
-            mInGameDock.SetActiveOnBookObject(flag, 0f);
-            mInGameDock.SetActivePauseButton(flag, 0f);
+            mInGameDock.SetActiveOnBookObject(isActive, 0f);
+            mInGameDock.SetActivePauseButton(isActive, 0f);
         }
         private void GenerateAnswer(PuzzlePlacementData place)
         {
