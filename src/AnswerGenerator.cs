@@ -55,7 +55,7 @@ public class AnswerGenerator : MonoBehaviour {
 		//魔方陣の点の配列を作る
 		for (int i = 0; i < MAX_POINT; ++i)
 		{
-			GameObject pointObj = (GameObject)Instantiate(MagicCirclePointPrefab);
+			GameObject pointObj = Instantiate(MagicCirclePointPrefab);
 			pointObj.transform.parent = transform;
 			pointObj.transform.position = mDeadPos;
 
@@ -66,7 +66,7 @@ public class AnswerGenerator : MonoBehaviour {
 		}
 
 		//魔方陣のラインを作る
-		GameObject lineObj = (GameObject)Instantiate(LinePrefab);
+		GameObject lineObj = Instantiate(LinePrefab);
 		lineObj.transform.parent = transform;
 	
 		//ラインの座標を魔法陣の座標に合わせる

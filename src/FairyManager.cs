@@ -43,7 +43,7 @@ namespace cynotor {
             mDarkFairyArray = new Fairy[MAX_DARK_FAIRY];
             // 事前に妖精を生成しておき、表示をオフにしておく
             for(int i = 0; i < MAX_FAIRY; i++) {
-                var fairy = (GameObject)Instantiate(FairyPrefab);
+                var fairy = Instantiate(FairyPrefab);
                 fairy.transform.parent = transform;
                 mFairyArray[i] = fairy.GetComponent<Fairy>();
                 // 妖精の色を登録してあるカラーで割り振る
@@ -51,7 +51,7 @@ namespace cynotor {
             }
             // ダーク妖精もあらかじめ生成しておき、表示をオフにしておく
             for(int i=0;i<MAX_DARK_FAIRY;i++) {
-                var darkFairy = (GameObject)Instantiate(DarkFairyPrefab);
+                var darkFairy = Instantiate(DarkFairyPrefab);
                 darkFairy.transform.parent = transform;
                 mDarkFairyArray[i] = darkFairy.GetComponent<Fairy>();
             }

@@ -127,7 +127,7 @@ namespace cynotor
             for (int i = 0; i < MAX_POINT; ++i)
             {
                 // Instantiate
-                GameObject point = Instantiate(MagicCirclePointPrefab) as GameObject; // Instantiate
+                GameObject point = Instantiate(MagicCirclePointPrefab); // Instantiate
                 point.transform.parent = transform; // [Hierarchy] PuzzleManagerを親にする
                 point.transform.position = mDeadPos; //　始まるまでは見えない位置
                 point.transform.localScale *= MagicCirclePointRate; // 大きさを設定
@@ -138,7 +138,7 @@ namespace cynotor
                 mPointArray[i].PosID = i;
                 mPointArray[i].IsCollider(false);
 
-                GameObject pointPos = Instantiate(PointPosPrefab) as GameObject; // Instantiate
+                GameObject pointPos = Instantiate(PointPosPrefab); // Instantiate
                 pointPos.transform.parent = transform; // [Hierarchy] PuzzleManagerを親にする
                 pointPos.transform.position = mDeadPos; //　始まるまでは見えない位置
                 pointPos.transform.localScale *= MagicCirclePointRate; // 大きさを設定
@@ -148,13 +148,13 @@ namespace cynotor
 
             for (int i = 0; i < (int)eMagic.ENUM_MAX; ++i)
             {
-                GameObject magicEffect = Instantiate(MagicEffect[i]) as GameObject;
+                GameObject magicEffect = Instantiate(MagicEffect[i]);
                 magicEffect.transform.parent = transform;
                 magicEffect.transform.position = mCenterPos;
                 mMagicAnimArray[i] = magicEffect.GetComponent<Animator>();
             }
 
-            GameObject line = Instantiate(LinePrefab) as GameObject; // Instantiate
+            GameObject line = Instantiate(LinePrefab); // Instantiate
             line.transform.parent = transform; // [Hierarchy] PuzzleManagerを親にする
             Vector3 lineCenterPos = Vector3.zero;
             lineCenterPos.z = 0.0f;
